@@ -1,0 +1,9 @@
+using UnityEngine;
+using Keiwando.BigInteger;
+
+/// <summary>
+/// Has no fields or methods.
+/// </summary>
+public class HuntManager : MonoBehaviour {
+	
+}
