@@ -13,7 +13,7 @@ public class PvpManager : MonoBehaviour
     public void Enter_Pvp()
     {
         // Store the mode value before GoToMain so it is already saved.
-        PlayerPrefs.SetInt(gm.gt_savename, 2);
+        PlayerPrefs.SetInt(gm.gt_savename, (int)SpawnManager.game_type.pvp);
         gm.GoToMain();
     }
 }

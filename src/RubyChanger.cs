@@ -32,12 +32,12 @@ public class RubyChanger : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs only when a player id is saved and the game type is Normal; otherwise no request is
+    /// Runs only when a player id is saved and the game type is field; otherwise no request is
     /// sent and the claim button keeps its current state.
     /// </summary>
     public void Start_Check()
     {
-        if (PlayerPrefs.HasKey("id") && gm.sm.gt == SpawnManager.game_type.Normal)
+        if (PlayerPrefs.HasKey("id") && gm.sm.gt == SpawnManager.game_type.field)
         {
             StartCoroutine(Check_Ruby_Change());
         }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Gem pickup that appears after a countdown of timer ticks, only in the Normal game type.
+/// Gem pickup that appears after a countdown of timer ticks, only in the field game type.
 /// </summary>
 public class RubyFly : MonoBehaviour
 {
@@ -24,7 +24,7 @@ public class RubyFly : MonoBehaviour
     void Awake()
     {
         gm = GameManager.instance;
-        if (gm.sm.gt == SpawnManager.game_type.Normal)
+        if (gm.sm.gt == SpawnManager.game_type.field)
             Reset();
     }
 
@@ -55,7 +55,7 @@ public class RubyFly : MonoBehaviour
         if (!gm.sm.mob.txt_boss_time.gameObject.activeSelf)
         {
             int probability = Random.Range(0, 100);
-            if (botCheckerChance > probability && gm.sm.gt == SpawnManager.game_type.Normal)
+            if (botCheckerChance > probability && gm.sm.gt == SpawnManager.game_type.field)
             {
                 gm.bc.Open_BotChecker(BotCheckerType.ruby_fly);
             }
@@ -66,7 +66,7 @@ public class RubyFly : MonoBehaviour
     {
         switch (gm.sm.gt)
         {
-            case SpawnManager.game_type.Normal:
+            case SpawnManager.game_type.field:
                 // Integer range, so 60 to 69 ticks.
                 flytime_origin = Random.Range(60, 70);
                 flytime = flytime_origin;

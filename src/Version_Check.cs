@@ -26,8 +26,8 @@ public class Version_Check : MonoBehaviour
     {
         gm = GameManager.instance;
         instance = this;
-		// 타이틀 씬에서 버전체크.
-        if(gm.sm.gt == GameType.title)
+		// 메인 모드에서 버전체크.
+        if(gm.sm.gt == SpawnManager.game_type.field)
 		    StartCoroutine(Cor_Get_Version());
 		
     }  
@@ -35,7 +35,7 @@ public class Version_Check : MonoBehaviour
 
     public void CheckVersion()
     {
-        if (gm.sm.gt == GameType.title)
+        if (gm.sm.gt == SpawnManager.game_type.field)
             StartCoroutine(Cor_Get_Version());
     }
 

@@ -1,0 +1,7 @@
+public enum BotCheckerType
+{
+    none,
+    rebirth,
+    ruby_fly,
+    mail
+}

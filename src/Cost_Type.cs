@@ -1,0 +1,8 @@
+public enum Cost_Type
+{
+    soul,
+    rp,
+    ms,
+    rfp,
+    ruby
+}

@@ -1,0 +1,4 @@
+public class Data_Bounty
+{
+    public string bounty_mob_hp;
+}

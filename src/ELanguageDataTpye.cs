@@ -1,0 +1,5 @@
+public enum ELanguageDataTpye
+{
+    global,
+    epicSword
+}

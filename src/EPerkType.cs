@@ -1,0 +1,8 @@
+public enum EPerkType
+{
+    None,
+    Global,
+    DuelBlade,
+    Shadow,
+    SoulCrit
+}

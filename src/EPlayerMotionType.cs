@@ -1,0 +1,5 @@
+public enum EPlayerMotionType
+{
+    Stand,
+    Hit
+}

@@ -1,0 +1,6 @@
+public enum Helper_Class
+{
+    swordman,
+    necro,
+    temporal
+}

@@ -1,0 +1,5 @@
+public class Language_Data
+{
+    public string eng;
+    public string kor;
+}

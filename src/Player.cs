@@ -1,0 +1,100 @@
+using Keiwando.BigInteger;
+using UnityEngine;
+using Random = UnityEngine.Random;
+
+/// <summary>
+/// The player. Of its two monsters, mob is the one being fought and wait_mob the next. When
+/// SpawnManager spawns the next monster (encount false), the player dashes to it: the two swap, the
+/// new one can be hit, and the dash strikes it.
+/// </summary>
+public class Player : MonoBehaviour
+{
+    public static Player instace;
+
+    public Monster mob;
+    public Monster wait_mob;
+
+    public player_state ps;
+    public bool encount;
+
+    public SpriteRenderer img_back;
+    public SpriteRenderer img_hand;
+    public SpriteRenderer img_helmet;
+
+    public float dash_time = 0.2f;
+    private float dash_timer;
+
+    private GameManager gm;
+
+    void Awake()
+    {
+        instace = this;
+        gm = GameManager.instance;
+    }
+
+    void Update()
+    {
+        if (!encount && ps == player_state.battle)
+        {
+            dash_timer += Time.deltaTime;
+            if (dash_timer >= dash_time * gm.time_mult)
+            {
+                dash_timer = 0f;
+                Encounter();
+            }
+        }
+    }
+
+    void Encounter()
+    {
+        if (mob != gm.sm.mob)
+        {
+            Monster old_mob = mob;
+            mob = gm.sm.mob;
+            wait_mob = old_mob;
+            old_mob.Reset_State();
+        }
+
+        mob.god = false;
+        mob.obj_monster_info.SetActive(true);
+        encount = true;
+
+        if (mob.is_boss && gm.sm.gt == SpawnManager.game_type.field)
+        {
+            mob.Start_Boss_Timer();
+        }
+
+        gm.melee_helper_mgr.Dash();
+        gm.range_helper_mgr.Dash();
+
+        // The dash strikes the monster it reaches.
+        bool crit = Random.Range(0f, 100f) < gm.dash_crit_chance;
+        Hit(crit ? gm.crit_dmg_dash : gm.atk, crit);
+    }
+
+    /// <summary>The tap on the battle field: the player's attack.</summary>
+    public void Touch_Attack()
+    {
+        if (ps == player_state.battle)
+        {
+            gm.info.total_touch = gm.info.total_touch + 1;
+            gm.info.info_total_touch.text = string.Format("{0:N0}", gm.info.total_touch);
+            gm.qc.Add_Count_Atk_Count();
+
+            bool crit = Random.Range(0f, 100f) < gm.crit_chance;
+            gm.p_ani.SetTrigger("atk_" + Random.Range(0, 3));
+            gm.PlayAttackEffect();
+            Hit(crit ? gm.crit_dmg : gm.atk, crit);
+        }
+    }
+
+    void Hit(BigInteger dmg, bool crit)
+    {
+        // The resource dungeons are a static damage zone: 50, or 100 on a critical hit.
+        if (gm.sm.staticDmgZone)
+        {
+            dmg = crit ? 100 : 50;
+        }
+        gm.Draw_Damage(dmg, crit, crit ? gm.clr_crit : gm.clr_atk);
+    }
+}

@@ -1,0 +1,5 @@
+public enum buy_message_type
+{
+    buy,
+    use
+}

@@ -1,0 +1,5 @@
+public enum helper_skill_type
+{
+    deal,
+    buff
+}

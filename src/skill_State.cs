@@ -1,0 +1,6 @@
+public enum skill_State
+{
+    ready,
+    run,
+    cool
+}

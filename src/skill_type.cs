@@ -1,0 +1,5 @@
+public enum skill_type
+{
+    deal,
+    buff
+}

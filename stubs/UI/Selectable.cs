@@ -1,0 +1,71 @@
+// Stand-in for Unity UI's Selectable, Button, Toggle and Slider (not the real library): they keep their state and fire their events.
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable = true;
+
+        private Image m_Image;
+
+        /// <summary>The Image on the same GameObject (added if missing), as the button's target graphic.</summary>
+        public Image image
+        {
+            get
+            {
+                if (m_Image == null)
+                {
+                    m_Image = GetComponent<Image>();
+                    if (m_Image == null) m_Image = gameObject.AddComponent<Image>();
+                }
+                return m_Image;
+            }
+            set { m_Image = value; }
+        }
+
+        /// <summary>Whether a press reaches this widget: interactable, enabled and active in the hierarchy.</summary>
+        protected bool IsPressable()
+        {
+            return interactable && enabled && gameObject.activeInHierarchy;
+        }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        /// <summary>Stand-in only: a tap on the button.</summary>
+        public void Press()
+        {
+            if (IsPressable()) onClick.Invoke();
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        private bool m_IsOn;
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public float value;
+    }
+}

@@ -1,0 +1,55 @@
+// Stand-in for Unity's Application, Screen and Debug (not the real engine): platform facts, URL/quit requests, log lines to Engine.Log.
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+
+    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Spanish = 34, Unknown = 42 }
+
+    public static class Application
+    {
+        public static RuntimePlatform platform =>
+            RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? RuntimePlatform.WindowsPlayer
+            : RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
+        public static SystemLanguage systemLanguage => SystemLanguage.English;
+        public static string version => Environment.GetEnvironmentVariable("GAME_APP_VERSION") is string v && v != "" ? v : "1.0";
+        public static bool isEditor => false;
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                var dir = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(PlayerPrefs.FilePath)), "persistent");
+                Directory.CreateDirectory(dir);
+                return dir;
+            }
+        }
+
+        public static void OpenURL(string url)
+        {
+            Debug.Log("OpenURL: " + url);
+            Engine.RaiseUrl(url);
+        }
+
+        public static void Quit() { Engine.QuitRequested = true; }
+    }
+
+    public static class Screen
+    {
+        public static int width => 1080;
+        public static int height => 1920;
+    }
+
+    public static class Debug
+    {
+        static string Text(object message) => message == null ? "Null" : message.ToString();
+        public static void Log(object message) => Engine.RaiseLog(Text(message));
+        public static void LogFormat(string format, params object[] args) => Engine.RaiseLog(string.Format(format, args));
+        public static void LogWarning(object message) => Engine.RaiseLog("WARNING: " + Text(message));
+        public static void LogError(object message) => Engine.RaiseLog("ERROR: " + Text(message));
+        public static void LogException(Exception exception) => Engine.RaiseLog("ERROR: " + exception);
+    }
+}
