@@ -140,6 +140,7 @@ public class DungeonManager : MonoBehaviour
 
         gm.qc.Add_Dungeon_Count();
         gm.info.totalDungeonClear++;
+        gm.info.Save();
 
         win_dungeon_clear.SetActive(true);
         txt_dungeon_reward.text = reward;

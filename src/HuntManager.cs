@@ -4,7 +4,7 @@ using System.Collections;
 using UnityEngine.UI;
 
 /// <summary>
-/// Has no fields or methods.
+/// The bounty hunt (gm.bhm): its targets, bp, tickets and the hunt run.
 /// </summary>
 public class HuntManager : MonoBehaviour {
 	

@@ -12,8 +12,6 @@ public class MainScene
     public static void Register()
     {
         SceneManager.RegisterScene("Main", Build);
-        Resources.RegisterPrefab("AvatarPrefab/AvatarForRanking", Avatar_Prefab("AvatarForRanking"));
-        Resources.RegisterPrefab("AvatarPrefab/AvatarForMonster", Avatar_Prefab("AvatarForMonster"));
     }
 
     static GameObject Avatar_Prefab(string name)
@@ -32,6 +30,8 @@ public class MainScene
 
     static void Build()
     {
+        Resources.RegisterPrefab("AvatarPrefab/AvatarForRanking", Avatar_Prefab("AvatarForRanking"));
+        Resources.RegisterPrefab("AvatarPrefab/AvatarForMonster", Avatar_Prefab("AvatarForMonster"));
         gm = Add<GameManager>("GameManager");
         gm.as_dead = new AudioSource[3];
         gm.clr_helper = new Color(0.4f, 0.8f, 1f);
