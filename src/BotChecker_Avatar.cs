@@ -55,7 +55,7 @@ public class BotChecker_Avatar : BotChecker
         // Creates the key at zero on first run so the GetFloat below always reads a stored value.
         if (!PlayerPrefs.HasKey(clear_speed_savename)) PlayerPrefs.SetFloat(clear_speed_savename, 0);
         clear_speed = PlayerPrefs.GetFloat(clear_speed_savename);
-        gm.Load_Int_v3(HIGHEST_FAIL_COUNT_SAVENAME, 0);
+        HighestFailCount = gm.Load_Int_v3(HIGHEST_FAIL_COUNT_SAVENAME, 0);
 
         Init();
     }
@@ -342,8 +342,8 @@ public class BotChecker_Avatar : BotChecker
     IEnumerator InputDelayLoop(float delay) {
         float lastDelayTime = delay;
         var stateStr = string.Format("{0:N0} {1} \n {2}", lastDelayTime, gm.LanguageChanger_v2(gm.ep.ld_global_info, 172), gm.LanguageChanger_v2(gm.ep.ld_global_info, 173));
-        PrintDelayText(stateStr);
         DelayPanel.SetActive(true);
+        PrintDelayText(stateStr);
         while (lastDelayTime > 0)
         {
             yield return new WaitForSecondsRealtime(1);

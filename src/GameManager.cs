@@ -326,6 +326,12 @@ public class GameManager : MonoBehaviour
             }
             atk = atk + atk * buff_percent / 100;
         }
+        // A running buff skill adds its percent too; soul rush (buff skill 3) raises the soul attack instead.
+        Skill buff_skill = buff_skill_mgr.current_skill;
+        if (buff_skill.is_behaviour_on && buff_skill != buff_skill_mgr.skill[3])
+        {
+            atk = atk + atk * buff_skill.buff_amount / 100;
+        }
         counted_stage = sm.monster_lv;
 
         nc.Changer(null, atk, info.info_atk_power);
@@ -399,6 +405,10 @@ public class GameManager : MonoBehaviour
     {
         int mult = (int)st_soulatk_mult.total + DuelBlade_Atk_Stat_Mult();
         soulatk_dmg = atk * mult / 100;
+        if (buff_skill_mgr.skill[3].is_behaviour_on)
+        {
+            soulatk_dmg = soulatk_dmg + soulatk_dmg * buff_skill_mgr.skill[3].buff_amount / 100;
+        }
         no_buffed_soulatk_dmg = no_buffed_atk * mult / 100 * (100 + arti_slavepower.total) / 100;
 
         nc.Changer(null, soulatk_dmg, info.txt_soulatk_dmg);
@@ -482,6 +492,13 @@ public class GameManager : MonoBehaviour
             target.hp = 0;
             target.god = true;
             target.Stop_Boss_Timer();
+            // The kill by size: a named boss is big, another boss medium, any other monster small.
+            if (target.named)
+                qc.Add_Big_Mob_Count();
+            else if (target.is_boss)
+                qc.Add_Medium_Mob_Count();
+            else
+                qc.Add_Small_Mob_Count();
             sm.Mob_Dead();
         }
     }

@@ -31,10 +31,18 @@ public class HelperBoxManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the helper that helper_mgr has just unlocked (its selected helper).
+    /// Shows the helper that helper_mgr has just unlocked (its selected helper), and counts its
+    /// grade 1 upgrade and level costs for its card and its open info window.
     /// </summary>
     public void Do_Unlock_Helper(HelperManager helper_mgr)
     {
+        helper_mgr.Count_Upgrade_Cost(helper_mgr.select_helper);
+        helper_mgr.select_helper.Refresh_Card();
+        if (helper_mgr.win_info.activeSelf)
+        {
+            helper_mgr.Open_Info(helper_mgr.select_helper_num);
+        }
+
         string path = "helper/range_";
         if (helper_mgr.helper_type == Helper_Type.melee)
         {

@@ -46,7 +46,8 @@ public class HelperSkill_Range_3 : HelperSkill
             active_skill_count = active_skill_atk_repeat[helper.grade];
             GameManager.instance.range_helper_mgr.ani_helper.SetTrigger("skill");
             Reset_Cool_Timer(ref helper.skill_cool);
-            StartCoroutine(Cor_Active());
+            Cor_Current_Active = Cor_Active();
+            StartCoroutine(Cor_Current_Active);
             Play_Skill_Effect();
             Play_Skill_Sound();
         }

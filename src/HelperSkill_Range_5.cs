@@ -124,9 +124,9 @@ public class HelperSkill_Range_5 : HelperSkill
         // Stats and damage are recounted without the boost, which undoes the doubling.
         GameManager.instance.melee_helper_mgr.Count_Stat(helper);
         GameManager.instance.melee_helper_mgr.Count_Dmg(helper);
-        if (GameManager.instance.melee_helper_mgr.win_info.activeSelf)
+        if (helper.helper_mgr.win_info.activeSelf)
         {
-            GameManager.instance.melee_helper_mgr.Refresh_Info_Page();
+            helper.helper_mgr.Refresh_Info_Page();
         }
     }
 

@@ -40,7 +40,7 @@ public class MainScene
         gm.lm = Add<Language_Menu>("Language_Menu");
 
         Camera cam = Add<Camera>("Main Camera");
-        cam.gameObject.AddComponent<Shake>();
+        cam.gameObject.AddComponent<Shake>().camTransform = cam.transform;
         Canvas canvas = Add<Canvas>("Canvas");
         canvas.worldCamera = cam;
         canvas.gameObject.AddComponent<RectTransform>();
@@ -86,7 +86,7 @@ public class MainScene
         gm.bm = Add<BackgroundManager>("Background");
         gm.bm.img_background = gm.bm.gameObject.AddComponent<SpriteRenderer>();
         gm.bm.gameObject.AddComponent<MenuControl>();
-        gm.bm.gameObject.AddComponent<Shake_v2>();
+        gm.bm.gameObject.AddComponent<Shake_v2>().camTransform = gm.bm.transform;
 
         // artifacts and stats
         gm.artifact_mgr = Add<ArtifactManager>("ArtifactManager");
@@ -124,6 +124,8 @@ public class MainScene
         gm.skill_mgr = Skill_Manager("Skill_Deal", skill_type.deal, "deal");
         gm.buff_skill_mgr = Skill_Manager("Skill_Buff", skill_type.buff, "buff");
         gm.perkSuperMgr = Perk_Super_Manager();
+        gm.tgl_auto_atk = Add<Toggle>("Tgl_Auto_Atk", ui);
+        gm.tgl_auto_atk.isOn = true;
 
         // skins
         Transform win_skin = Add<SkinUiControl>("Win_Skin", ui).transform;
@@ -453,6 +455,12 @@ public class MainScene
             }
             mgr.skill[i] = skill;
         }
+        if (type == skill_type.deal)
+        {
+            // The lockers over the buff skill, shown until it is unlocked.
+            mgr.obj_locker = Obj("Obj_Locker", mgr.transform);
+            mgr.obj_buff_locker = Obj("Obj_Buff_Locker", mgr.transform);
+        }
         return mgr;
     }
 
@@ -497,7 +505,7 @@ public class MainScene
         mgr.skin = new Skin[count];
         for (int i = 0; i < count; i++)
         {
-            Skin skin = Add<Skin>("Skin (" + i + ")", mgr.obj_base.transform);
+            Skin skin = Add<Skin>(name + "_" + i, mgr.obj_base.transform);
             skin.transform.localPosition = new Vector3(-180f + 90f * (i % 5), -90f * (i / 5), 0f);
             skin.st = type;
             skin.sm = mgr;

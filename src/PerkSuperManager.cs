@@ -208,9 +208,10 @@ public class PerkSuperManager : MonoBehaviour
         if (mgr.lv != lv_before)
         {
             Count_Perk_Lv(mgr);
-            // The equipped set applies its newly reached sub-perks.
+            // The equipped set is put on again, as Select_Perk does, so its newly reached sub-perks apply.
             if (mgr == current_perk_mgr)
             {
+                mgr.Off_Perk();
                 mgr.Equip_Perk();
             }
         }

@@ -95,6 +95,10 @@ public class Player : MonoBehaviour
         {
             dmg = crit ? 100 : 50;
         }
+        if (crit)
+        {
+            WorldEffect.instace.ActiveWorldEffect(EWorldEffectType.CriticalEffect, mob.transform.localPosition, 1f);
+        }
         gm.Draw_Damage(dmg, crit, crit ? gm.clr_crit : gm.clr_atk);
     }
 }

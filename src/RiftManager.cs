@@ -113,11 +113,11 @@ public class RiftManager : MonoBehaviour
     }
 
     /// <summary>
-    /// From the clear window: the next stage, entered at once.
+    /// From the clear window: the next stage, entered at once with a ticket.
     /// </summary>
     public void Next_Stage()
     {
-        if (rift_stage < rift_stage_max)
+        if (rift_stage < rift_stage_max && rift_ticket > 0)
         {
             rift_stage++;
             PlayerPrefs.SetInt(rift_stage_savename, rift_stage);

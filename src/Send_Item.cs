@@ -64,6 +64,7 @@ public class Send_Item : MonoBehaviour
         if (www.isNetworkError || www.isHttpError)
         {
             gm.mm.Pop_Message(gm.lm.server_connect_fail);
+            is_on = false;
             yield break;
         }
         else
@@ -301,7 +302,7 @@ public class Send_Item : MonoBehaviour
             }
         }
         // Reached only after a successful response; on a network or HTTP error the coroutine ends
-        // earlier.
+        // earlier, after clearing is_on.
         is_on = false;
         gm.server.Ban_Check();
     }

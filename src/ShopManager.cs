@@ -58,8 +58,8 @@ public class ShopManager : MonoBehaviour
     public void Buy_Rift_Ticket()
     {
         gm.Close_Buy_Message();
-        // A full ticket count costs nothing. If gems are short, nothing happens and no message is
-        // shown.
+        // A full ticket count costs nothing. If gems are short, nothing is spent and the
+        // not-enough message shows.
         if (gm.rift_mgr.rift_ticket >= gm.rift_mgr.rift_ticket_max)
             gm.mm.Pop_Message(gm.lm.ticket_full);
         else if (gm.ruby >= gm.rift_mgr.rift_ticket_cost)
@@ -67,6 +67,8 @@ public class ShopManager : MonoBehaviour
             gm.ruby -= gm.rift_mgr.rift_ticket_cost;
             Buy_Rift_Ticket_Behaviour();
         }
+        else
+            gm.mm.Pop_Message(gm.lm.not_enough_ruby);
     }
 
     public void Buy_Rift_Ticket_Behaviour()
@@ -172,6 +174,7 @@ public class ShopManager : MonoBehaviour
 
     public void Ask_Buy_SandWatch()
     {
+        SandWatch_Refresh();
         switch(current_sandwatch_num)
         {
             case 0:
@@ -184,7 +187,7 @@ public class ShopManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Pays the reward computed by the last SandWatch_Refresh.
+    /// Pays the reward computed by SandWatch_Refresh when the ask opened.
     /// </summary>
     public void Buy_SandWatch()
     {

@@ -20,7 +20,7 @@ public class Skill : MonoBehaviour
     private float cooltime_base;
 
     public int dmg_mult; // 딜 스킬: 플레이어 공격력 배수
-    public int buff_amount; // 버프 스킬: 효과 퍼센트
+    public int buff_amount = 100; // 버프 스킬: 효과 퍼센트
     public int rfp_mult = 2; // 균열기 사용시 딜 배수 / 버프 시간 배수
     public int atk_skill_double_chance; // 딜 스킬 2회 발동 확률 (%)
     public int cur_AtkSkill_Double_Chance;

@@ -197,7 +197,7 @@ public class SkinManager : MonoBehaviour
                 select_cost = gm.ep.data_skin[now_skin.num].back_cost;
                 break;
             case Skin_Type.effect:
-                txt_name.text = gm.ep.data_skin[now_skin.num].effect_name;
+                str_skin_name = gm.ep.data_skin[now_skin.num].effect_name;
                 txt_stat.text = string.Format("보유시 고정 공격력 증가 +{0:N0}", now_skin.stat);
                 select_cost_type = gm.ep.data_skin[now_skin.num].effect_cost_type;
                 select_cost = gm.ep.data_skin[now_skin.num].effect_cost;

@@ -51,7 +51,7 @@ namespace UnityEngine
         public static List<string> LastLabels { get; private set; } = new List<string>();
         /// <summary>The n-th TextField (0-based, within one OnGUI call) returns text once in the next pass.</summary>
         public static void Type(int fieldIndex, string text) => typed[fieldIndex] = text;
-        /// <summary>The next Button with this label returns true once.</summary>
+        /// <summary>The next Button with this label (spaces around it may be left out, as the host trims them) returns true once.</summary>
         public static void Press(string label) => pressed.Add(label);
 
         internal static void BeginPass() => drawing = new List<string>();
@@ -60,7 +60,7 @@ namespace UnityEngine
         internal static void Clear() { typed.Clear(); pressed.Clear(); LastLabels = new List<string>(); }
 
         internal static void Label(string text) => drawing.Add(text);
-        internal static bool Button(string text) => pressed.Remove(text);
+        internal static bool Button(string text) => pressed.Remove(text) || pressed.Remove(text.Trim());
         internal static string TextField(string text)
         {
             int index = field++;
