@@ -42,6 +42,7 @@ static class Program
             Engine.Step((float)(now - last));
             last = now;
         }
+        Engine.Quit();
         PlayerPrefs.Save();
         return 0;
     }

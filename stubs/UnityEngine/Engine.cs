@@ -93,6 +93,13 @@ namespace UnityEngine
             GUIInput.Clear();
         }
 
+        /// <summary>The application ends: OnApplicationQuit on every live behaviour, as Unity sends it.</summary>
+        public static void Quit()
+        {
+            foreach (var mb in behaviours.ToArray())
+                if (!mb.destroyed) Call(mb, FindMethod(mb.GetType(), "OnApplicationQuit"));
+        }
+
         // ---- lifecycle ----
 
         static bool Live(MonoBehaviour mb) => mb.enabled_state && !mb.destroyed;
