@@ -23,6 +23,7 @@ public class Player : MonoBehaviour
 
     public float dash_time = 0.2f;
     private float dash_timer;
+    public float soul_percent_per_touch = 10f;
 
     private GameManager gm;
 
@@ -81,11 +82,51 @@ public class Player : MonoBehaviour
             gm.info.info_total_touch.text = string.Format("{0:N0}", gm.info.total_touch);
             gm.qc.Add_Count_Atk_Count();
 
+            // A full soul gauge turns the tap into the soul attack.
+            if (SoulAttack.instace.is_ready)
+            {
+                Soul_Attack();
+                return;
+            }
+
             bool crit = Random.Range(0f, 100f) < gm.crit_chance;
             gm.p_ani.SetTrigger("atk_" + Random.Range(0, 3));
             gm.PlayAttackEffect();
             Hit(crit ? gm.crit_dmg : gm.atk, crit);
+            SoulAttack.instace.percent_current += soul_percent_per_touch;
         }
+    }
+
+    void Soul_Attack()
+    {
+        Perk_SoulCrit soulcrit = gm.perkSuperMgr.perk_soulcrit;
+        BigInteger dmg = gm.soulatk_dmg;
+
+        // The perfect crit counter is read first, so it counts every soul attack.
+        bool crit = soulcrit.Is_soulcrit_perfect_crit || soulcrit.Is_soulcrit_dam_on;
+        if (crit)
+        {
+            dmg = dmg * soulcrit.base_soul_crit_mult;
+            soulcrit.Check_When_Soul_Crit();
+            if (soulcrit.Is_Instant_Soulrush)
+            {
+                soulcrit.Active_Instant_Soulrush();
+            }
+        }
+
+        // The charged blades explode: each charge adds explosion_amount percent.
+        if (soulcrit.Is_explosion_charged && soulcrit.Is_Soul_Strike_Explosion)
+        {
+            dmg = dmg + gm.nc.BigIntPercent(dmg, soulcrit.explosion_num, soulcrit.explosion_amount);
+            soulcrit.explosion_num = 0;
+            soulcrit.Refresh_Perk_3_Blade();
+        }
+
+        AttackMotion.PlayAttackMotion("soulatk");
+        Hit(dmg, crit);
+        gm.perkSuperMgr.perk_shadow.Activate_Perk_1();
+        gm.perkSuperMgr.perk_shadow.Active_Perk_4();
+        SoulAttack.instace.Reset_Soul_Gauge();
     }
 
     void Hit(BigInteger dmg, bool crit)

@@ -72,7 +72,8 @@ public class PerkTest : SceneTest
 
         texts.Clear();
         Run(2.1f);
-        Assert.Contains("txt_dmg: " + gm.no_buffed_soulatk_dmg, texts);
+        Assert.Equal(gm.no_buffed_soulatk_dmg, shadow.attack_dmg);
+        Assert.Contains(texts, t => t == "txt_dmg: " + shadow.attack_dmg || t == "txt_dmg: " + shadow.critDmg);
 
         psm.Select_Perk(0);
         Assert.False(shadow.anim_shadow_monster.gameObject.activeSelf);
@@ -149,5 +150,33 @@ public class PerkTest : SceneTest
         Assert.True(psm.IsPerkActive(EPerkType.Shadow, 2));
         Assert.True(shadow.objPerk2.activeSelf);
         Assert.False(shadow.objPerk3.activeSelf);
+    }
+
+    [Fact]
+    public void FullSoulGaugeTurnsTheTapIntoASoulAttackAndASoulCritChargesABlade()
+    {
+        Saved("SoulCrit", 4, 0, 3);
+        Perk_SoulCrit soulcrit = psm.perk_soulcrit;
+        SoulAttack soul = SoulAttack.instace;
+        Run(1f);
+        Monster mob = gm.player.mob;
+        mob.hp = gm.soulatk_dmg * 100;
+        for (int i = 0; i < 10; i++) gm.player.Touch_Attack();
+        Assert.True(soul.is_ready);
+        Assert.Contains("txt_percent: 100.0%", texts);
+
+        // Perk 1: the 10th soul attack is a perfect crit, soul attack damage times base_soul_crit_mult.
+        soulcrit.soul_attack_num_cur = 9;
+        var hp = mob.hp;
+        gm.player.Touch_Attack();
+        Assert.Equal((hp - gm.soulatk_dmg * soulcrit.base_soul_crit_mult).ToString(), mob.hp.ToString());
+        Assert.Equal(1, soulcrit.explosion_num);
+        Assert.False(soul.is_ready);
+        Assert.Equal("0.0%", soul.txt_percent.text);
+
+        // The next tap is a plain attack again and refills the gauge.
+        gm.player.Touch_Attack();
+        Assert.Equal("10.0%", soul.txt_percent.text);
+        Assert.Equal(0, Engine.ExceptionCount);
     }
 }

@@ -31,6 +31,7 @@ public abstract class SceneTest
     protected SceneTest()
     {
         Environment.SetEnvironmentVariable("GAME_SERVER_DIR", null);
+        if (Directory.Exists(Path.Combine(Temp, "server"))) Directory.Delete(Path.Combine(Temp, "server"), true);
         Engine.Reset();
         PlayerPrefs.DeleteAll();
         current = this;

@@ -12,7 +12,8 @@ public class StageTest : SceneTest
         Run(0.3f);
         Monster m = gm.player.mob;
         if (strong) m.hp = 1;
-        while (!m.god) gm.player.Touch_Attack();
+        for (int i = 0; i < 1000 && !m.god; i++) gm.player.Touch_Attack();
+        Assert.True(m.god, "the monster did not die: " + gm.player.ps);
     }
 
     /// <summary>Loads a returning player's save: this stage, its record, and the boss next.</summary>
