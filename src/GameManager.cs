@@ -297,8 +297,14 @@ public class GameManager : MonoBehaviour
         artifact_mgr.Count_Total_Arti_Lv();
 
         int percent = 100;
-        percent += helper_lv_atk;
-        percent += melee_helper_mgr.helper_indie_atk + range_helper_mgr.helper_indie_atk;
+        // Each helper's grade and level attack as it stands now, so an unlock, upgrade or level-up counts at once.
+        foreach (HelperManager helper_mgr in new HelperManager[] { melee_helper_mgr, range_helper_mgr })
+        {
+            foreach (Helper helper in helper_mgr.helper)
+            {
+                percent += helper.grade_atk + helper.lv_atk;
+            }
+        }
         percent += skin_helmet.skin_stat_repeat;
         percent += Sword_Upgrade_Percent();
         percent += arti_atkmult.total + arti_atkmult_2.total + arti_atkmult_3.total + arti_rpatk.total;

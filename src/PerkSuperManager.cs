@@ -208,11 +208,18 @@ public class PerkSuperManager : MonoBehaviour
         if (mgr.lv != lv_before)
         {
             Count_Perk_Lv(mgr);
-            // The equipped set is put on again, as Select_Perk does, so its newly reached sub-perks apply.
+            // The equipped set is put on again without taking it off, so its newly reached sub-perks
+            // apply and running cooldowns, stacks and counters stay. The summoned shadow takes its
+            // newly reached sub-perks here.
             if (mgr == current_perk_mgr)
             {
-                mgr.Off_Perk();
                 mgr.Equip_Perk();
+                if (mgr == perk_shadow)
+                {
+                    perk_shadow.Active_Perk_2();
+                    perk_shadow.Active_Perk_3();
+                    perk_shadow.CountAtkDelay();
+                }
             }
         }
     }

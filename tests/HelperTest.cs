@@ -33,18 +33,28 @@ public class HelperTest : SceneTest
         Helper h = range.helper[3];
 
         range.Open_Info(3);
+        gm.atk_origin = 100; // every attack percent shows in the label
+        BigInteger atk = gm.atk;
         range.Equip_Helper(); // locked: unlocks for 10 pieces
         Assert.Equal((1, 1, 20), (h.grade, h.lv, h.piece));
+        Assert.True(gm.atk > atk, "the unlock raises attack at once");
         Assert.Equal("Range Helper 3", gm.helper_box_mgr.txt_unlock_helper_name.text);
         Assert.Equal("20 / 20", h.txt_piece.text);
         range.Equip_Helper();
         Assert.Same(h, range.current_helper);
         Assert.Equal(gm.lm.unsummon, h.txt_equip.text);
 
+        atk = gm.atk;
         range.LvUp_Helper(); // lv 1 -> 2: 7 stage points, 100 exp
         Assert.Equal((2, 93, 900), (h.lv, gm.stage_point_mgr.stage_point, gm.exp));
+        Assert.True(gm.atk > atk, "the level-up raises attack at once");
+        atk = gm.atk;
         range.Upgrade_Helper(); // grade 1 -> 2: 20 pieces, 100 exp
         Assert.Equal((2, 0, 800), (h.grade, h.piece, gm.exp));
+        Assert.True(gm.atk > atk, "the upgrade raises attack at once");
+        Assert.Equal(BigIntStringfier.Abridge(gm.atk), gm.info.info_atk_power.text);
+        gm.atk_origin = 5;
+        gm.Count_Attack_Power();
         Assert.Equal("20", range.txt_current_max_lv.text);
         Assert.Equal(h.data_skill_cool[2], h.skill_cool);
 

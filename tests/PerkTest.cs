@@ -62,6 +62,23 @@ public class PerkTest : SceneTest
     }
 
     [Fact]
+    public void LevelUpKeepsTheRunningCooldownsAndCounters()
+    {
+        Saved("DuelBlade", 0, 2, 1);
+        Run(1f);
+        gm.skill_mgr.Do_Skill();
+        Kill_Boss();
+        Assert.Equal(1, psm.perk_DuelBlade.lv);
+        Assert.NotEqual(skill_State.ready, gm.skill_mgr.ss);
+
+        Saved("Shadow", 2, 7, 2);
+        psm.perk_shadow.perk1_ActiveCountCur = 5;
+        Kill_Boss();
+        Assert.Equal(3, psm.perk_shadow.lv);
+        Assert.True(psm.perk_shadow.perk1_ActiveCountCur >= 5);
+    }
+
+    [Fact]
     public void ShadowAttacksOnItsDelayFromLevelOne()
     {
         psm.Select_Perk(2);
