@@ -69,7 +69,7 @@ public class GameManager : MonoBehaviour
     public SkinManager skin_costume;
     public SkinManager skin_back;
     public SkinManager skin_effect;
-    public SkinManager skm;
+    public SwordSkinManager skm;
     public SkinUpgradeManager skinUpgrade_mgr;
     public StagePointManager stage_point_mgr;
     public Buff buff_pwup;

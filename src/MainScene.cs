@@ -134,7 +134,7 @@ public class MainScene
         gm.skin_costume = Skin_Manager("Skin_Costume", Skin_Type.costume, "costume", "Skin/Costume/", skin_count, win_skin);
         gm.skin_back = Skin_Manager("Skin_Back", Skin_Type.back, "back", "Skin/Back/", skin_count, win_skin);
         gm.skin_effect = Skin_Manager("Skin_Effect", Skin_Type.effect, "effect", "Skin/Effect/", skin_count, win_skin);
-        gm.skm = Skin_Manager("Skin_Sword", Skin_Type.sword, "sword", "Skin/Sword/", CSVReader.Read_Text("sword_skin").Count, win_skin);
+        gm.skm = Add<SwordSkinManager>("Skin_Sword", win_skin);
         gm.skin_costume.data_hand_color = new Color[skin_count];
         for (int i = 0; i < skin_count; i++)
         {

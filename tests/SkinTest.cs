@@ -86,6 +86,15 @@ public class SkinTest : SceneTest
         track.LvUp();
         Assert.Equal(1, track.lv);
         Assert.Equal(1000, gm.rift_mgr.rfp);
+
+        // The sword track raises attack power at once (a base of 100 shows every percent).
+        gm.atk_origin = 100;
+        gm.Count_Attack_Power();
+        gm.rift_mgr.rfp = 5000;
+        string atk = gm.info.info_atk_power.text;
+        gm.skinUpgrade_mgr.skin_upgrade[3].LvUp();
+        Assert.Equal(1, gm.skinUpgrade_mgr.skin_upgrade[3].lv);
+        Assert.NotEqual(atk, gm.info.info_atk_power.text);
     }
 
     [Fact]
