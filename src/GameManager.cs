@@ -231,6 +231,8 @@ public class GameManager : MonoBehaviour
         // Every manager is awake now, so the stats can be counted from all their values.
         first_count = true;
         Refresh_Stats();
+        // The monster chat window is on while the scene wakes, so the keeper takes its text; it shows once a keeper chats.
+        sm.Window_Chat_Monster.SetActive(false);
     }
 
     void Update()

@@ -23,6 +23,7 @@ public class Player : MonoBehaviour
 
     public float dash_time = 0.2f;
     private float dash_timer;
+    private bool dashing;
     public float soul_percent_per_touch = 10f;
 
     private GameManager gm;
@@ -35,12 +36,21 @@ public class Player : MonoBehaviour
 
     void Update()
     {
+        // For the dash to the next monster the player is out of battle, so no tap or skill goes to the dead one.
         if (!encount && ps == player_state.battle)
+        {
+            ps = player_state.idle;
+            dashing = true;
+        }
+        // A dungeon that ends meanwhile (idle, dungeon_over) or a stop ends the dash where it is.
+        if (dashing && ps == player_state.idle && !gm.dungeon_over)
         {
             dash_timer += Time.deltaTime;
             if (dash_timer >= dash_time * gm.time_mult)
             {
                 dash_timer = 0f;
+                dashing = false;
+                ps = player_state.battle;
                 Encounter();
             }
         }

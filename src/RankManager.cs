@@ -55,7 +55,8 @@ public class RankManager : MonoBehaviour
         rankers.Sort((a, b) => a.rank_num.CompareTo(b.rank_num));
 
         curMyRankNum = (int)data["my_rank"];
-        IsDownloadedRankData = true;
+        // An empty list is no rank data: no keeper is made from it.
+        IsDownloadedRankData = rankers.Count > 0;
     }
 
     /// <summary>

@@ -20,10 +20,17 @@ public class FieldBattleTest : SceneTest
         Assert.True(first.hp < hp);
         Assert.Equal(1, gm.info.total_touch);
 
+        first.hp = 1;
+        gm.player.Touch_Attack(); // the kill: the player dashes to the next monster, out of battle
+        Engine.Step(0.02f);
         gm.skill_mgr.Do_Skill();
+        Assert.Equal(skill_State.ready, gm.skill_mgr.ss);
+        Run(1f);
+        Assert.NotSame(first, gm.player.mob);
+        gm.skill_mgr.Do_Skill();
+        Assert.Equal(1, gm.info.total_skill);
         Run(1f);
         Assert.Contains("txt_killcount: 2 / 10", texts);
-        Assert.NotSame(first, gm.player.mob);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 }

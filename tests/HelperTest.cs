@@ -67,6 +67,7 @@ public class HelperTest : SceneTest
         }
         Assert.True(helper_hit, "the helper attacks");
         Assert.False(Drew(h.helper_crit_dmg * 3), "no skill before its cooldown");
+        gm.player.mob.hp = gm.sm.mob.hp = h.helper_crit_dmg * 100; // no kill, so no dash, while the arrows fly
         Until_Fired(h);
         Run(0.5f);
         Assert.True(Drew(h.helper_crit_dmg * 3), "the arrows hit for 300-500% of crit damage");
@@ -124,6 +125,7 @@ public class HelperTest : SceneTest
         PlayerPrefs.SetInt("current_helper_range", 3);
         Load();
         Helper h = range.helper[3];
+        for (int i = 0; i < 100 && !(gm.player.encount && gm.player.ps == player_state.battle); i++) Engine.Step(0.02f); // not in a dash
         float cool = h.skill.cooltime;
         gm.player.ps = player_state.idle;
         Run(5f);

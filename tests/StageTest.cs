@@ -152,20 +152,25 @@ public class StageTest : SceneTest
         Assert.Equal(0, Engine.ExceptionCount);
     }
 
-    [Fact]
-    public void RankerKeeperReplacesTheBossOfItsStage()
+    static void Serve_Rank(string json)
     {
         string server = Path.Combine(Temp, "server");
         Directory.CreateDirectory(Path.Combine(server, "game-server.example", "api"));
-        File.WriteAllText(Path.Combine(server, "game-server.example", "api", "rank"),
-            "{\"my_rank\": 40, \"rankers\": [" +
+        File.WriteAllText(Path.Combine(server, "game-server.example", "api", "rank"), json);
+        Environment.SetEnvironmentVariable("GAME_SERVER_DIR", server);
+    }
+
+    [Fact]
+    public void RankerKeeperReplacesTheBossOfItsStage()
+    {
+        Serve_Rank("{\"my_rank\": 40, \"rankers\": [" +
             "{\"rank_num\": 1, \"rank_score\": 900, \"ranker_name\": \"Ayla\", \"rankger_costume\": \"5/3/2/1/7\"}," +
             "{\"rank_num\": 2, \"rank_score\": 5, \"ranker_name\": \"Borin\", \"rankger_costume\": \"3/2/1/0/4\"}]}");
-        Environment.SetEnvironmentVariable("GAME_SERVER_DIR", server);
 
         // Stage 4's boss asks for the list; no ranker holds 4.
         Load_Stage(4, 4);
         Assert.False(gm.sm.keeper.IsActive);
+        Assert.False(gm.sm.Window_Chat_Monster.activeSelf);
         Kill(true);
         Assert.True(gm.rank_mgr.IsDownloadedRankData);
         for (int i = 0; i < 9; i++) Kill(true);
@@ -175,6 +180,7 @@ public class StageTest : SceneTest
         Assert.Equal("Borin", gm.sm.keeper.NickName);
         Assert.Equal("txt_mob_name: Lv5 Ranker Borin", Last("txt_mob_name"));
         Assert.Equal(0f, gm.player.mob.img.color.a);
+        Assert.True(gm.sm.Window_Chat_Monster.activeSelf);
 
         Kill(true);
         Assert.False(gm.sm.keeper.IsActive);
@@ -182,6 +188,21 @@ public class StageTest : SceneTest
         Assert.Equal(6, PlayerPrefs.GetInt("highest_lv"));
 
         // Stage 6's boss is a monster: the next ranker's score (900) is not this stage.
+        for (int i = 0; i < 9; i++) Kill(true);
+        Run(0.3f);
+        Assert.True(gm.player.mob.is_boss);
+        Assert.False(gm.sm.keeper.IsActive);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void EmptyRankListMakesNoKeeper()
+    {
+        // From stage 1000, outside the top 100, a keeper would be picked from the list.
+        Serve_Rank("{\"my_rank\": 500, \"rankers\": []}");
+        Load_Stage(1000, 1000);
+        Kill(true);
+        Assert.False(gm.rank_mgr.IsDownloadedRankData);
         for (int i = 0; i < 9; i++) Kill(true);
         Run(0.3f);
         Assert.True(gm.player.mob.is_boss);
