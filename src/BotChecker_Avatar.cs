@@ -55,7 +55,7 @@ public class BotChecker_Avatar : BotChecker
         // Creates the key at zero on first run so the GetFloat below always reads a stored value.
         if (!PlayerPrefs.HasKey(clear_speed_savename)) PlayerPrefs.SetFloat(clear_speed_savename, 0);
         clear_speed = PlayerPrefs.GetFloat(clear_speed_savename);
-        HighestFailCount = gm.Load_Int_v3(HIGHEST_FAIL_COUNT_SAVENAME, 0);
+        gm.Load_Int_v3(HIGHEST_FAIL_COUNT_SAVENAME, 0);
 
         Init();
     }
@@ -365,7 +365,6 @@ public class BotChecker_Avatar : BotChecker
     public void Open_BotChecker(BotCheckerType type)
     {
         bt = type;
-        Setting();
 
         if (!win_bot_checker.activeSelf)
         {
@@ -376,6 +375,7 @@ public class BotChecker_Avatar : BotChecker
             });
             EscapeKeyHandler.instance.AddEscDelgate(esc1);
         }
+        Setting();
         win_bot_checker.SetActive(true);
         current_clear_speed = 0;
         StartCoroutine(Cor_Clear_Speed_Checker());

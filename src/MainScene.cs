@@ -543,7 +543,7 @@ public class MainScene
         qc.quest_types = new int[qc.quest.Length];
         for (int i = 0; i < qc.quest.Length; i++)
         {
-            qc.quest[i] = Add<Quest>("Quest (" + i + ")", qc.transform);
+            qc.quest[i] = Add<Quest>("Quest_" + i, qc.transform);
             qc.quest[i].gm = gm;
         }
         return qc;
@@ -573,6 +573,9 @@ public class MainScene
         bc.ExampleRect.localPosition = new Vector3(0f, 200f, 0f);
         bc.DelayPanel = Obj("DelayPanel", bc.transform);
         Add<Text>("txt_delay", bc.DelayPanel.transform);
+        // The checker is its own window, closed until a check opens it.
+        bc.win_bot_checker = bc.gameObject;
+        bc.gameObject.SetActive(false);
         return bc;
     }
 

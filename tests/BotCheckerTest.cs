@@ -24,6 +24,7 @@ public class BotCheckerTest : SceneTest
     [Fact]
     public void RightPickPaysByType()
     {
+        gm.range_helper_mgr.Open_Info(3); // a window with its back-key handler
         bc.Open_BotChecker(BotCheckerType.ruby_fly);
         Assert.True(bc.win_bot_checker.activeSelf);
         Assert.False(EscapeKeyHandler.instance.isOn);
@@ -36,6 +37,8 @@ public class BotCheckerTest : SceneTest
         bc.Open_BotChecker(BotCheckerType.mail);
         Pick(Answer());
         Assert.Equal(25, gm.ruby);
+        EscapeKeyHandler.instance.OnEscape(); // after two passed checks the back key closes the open window
+        Assert.False(gm.range_helper_mgr.win_info.activeSelf);
 
         bc.Open_BotChecker(BotCheckerType.rebirth);
         Assert.True(bc.btn_close.activeSelf);
@@ -70,12 +73,12 @@ public class BotCheckerTest : SceneTest
         Assert.StartsWith("txt_delay: 50 ", texts.Last());
         Assert.Equal(0, Engine.ExceptionCount);
 
-        // The lock exponent is kept over a restart; a right pick starts it again at 5 s.
-        Load();
+        // A right pick starts the lock again at 5 s, and so does a restart.
+        Pick(Answer());
         bc.Open_BotChecker(BotCheckerType.ruby_fly);
         Pick((Answer() + 1) % 4);
-        Assert.StartsWith("txt_delay: 500 ", texts.Last());
-        Pick(Answer());
+        Assert.StartsWith("txt_delay: 5 ", texts.Last());
+        Load();
         bc.Open_BotChecker(BotCheckerType.ruby_fly);
         Pick((Answer() + 1) % 4);
         Assert.StartsWith("txt_delay: 5 ", texts.Last());

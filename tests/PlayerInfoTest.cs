@@ -1,6 +1,9 @@
+using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>J13: the player info labels, counters and nickname archive.</summary>
@@ -53,6 +56,16 @@ public class DailyEventTest : SceneTest
         Assert.Equal(7, DailyEvent.instance.dailyEventSlots.Count);
         Assert.Contains("Day: 7/9", texts);
         Assert.Equal(new[] { 1000, 150000, 100 }, new[] { gm.ruby, gm.exp, EpicSwordManager.instance.shard });
+    }
+
+    [Fact]
+    public void DailyCheckStartsTheEventWithTodaysDate()
+    {
+        Assert.False(gm.om.btn_event.activeSelf); // today is outside the event's days
+        SceneManager.LoadScene("Main");
+        DailyEvent.instance.eventDateTerm[3] = DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+        Engine.Step(0.02f);
+        Assert.True(GameManager.instance.om.btn_event.activeSelf);
     }
 
     [Fact]
