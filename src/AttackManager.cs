@@ -21,7 +21,7 @@ public class AttackManager : MonoBehaviour
         Refresh_Push_Atk();
     }
 
-    /// <summary>Button handler: turns the unlocked push attack on or off.</summary>
+    /// <summary>Applies the saved on/off state of the push attack to the game, touch limit and label.</summary>
     void Refresh_Push_Atk()
     {
         gm.push_attack = push_atk_on;

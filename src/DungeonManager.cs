@@ -76,11 +76,6 @@ public class DungeonManager : MonoBehaviour
         gm.GoToMain();
     }
 
-    public void Open_Exit_Window()
-    {
-        win_exit.SetActive(true);
-    }
-
     public void CloseExitWindow()
     {
         win_exit.SetActive(false);

@@ -37,7 +37,6 @@ public class EpicSwordDataHolder
             {
                 SwordPerkInfo perk_info = new SwordPerkInfo();
                 perk_info.id = perk;
-                perk_info.sword_id = info.id;
                 perk_info.max_lv = info.perk_max_lv;
                 swordPerkInfo.Add(perk, perk_info);
             }

@@ -1,7 +1,6 @@
-using System;
 using UnityEngine;
 
-/// <summary>Reports game events: logs each one and passes it to whoever listens.</summary>
+/// <summary>Reports game events: logs each one.</summary>
 public class GameEventDetector
 {
     private static GameEventDetector instance;
@@ -17,14 +16,8 @@ public class GameEventDetector
         }
     }
 
-    public event Action<GameEventType> on_event;
-
     public void OnEventInvoke(GameEventType type)
     {
         Debug.Log("Game event: " + type);
-        if (on_event != null)
-        {
-            on_event(type);
-        }
     }
 }

@@ -105,12 +105,6 @@ public class MessageManager : MonoBehaviour
         win_message.SetActive(true);
     }
 
-    /// <summary>OK button of the item message window.</summary>
-    public void Close_Message()
-    {
-        win_message.SetActive(false);
-    }
-
     public void Pop_Message(string text)
     {
         if (cor_pop_message != null)
@@ -137,11 +131,6 @@ public class MessageManager : MonoBehaviour
     {
         img_portrait.sprite = Resources.Load<Sprite>(path);
         win_portrait.SetActive(true);
-    }
-
-    public void Close_Portrait()
-    {
-        win_portrait.SetActive(false);
     }
 
     /// <summary>The sleep (screen saver) window shows the current stage.</summary>

@@ -14,14 +14,12 @@ public class Perk_Execute : PerkManager
 
     const int EXECUTE_HELPER_NUM = 3;
     public int execute_percent = 10;
-    public bool is_execute_on;
     IEnumerator cor_execute;
 
     public void Check_Execute()
     {
         if (gm.range_helper_mgr.IsPerk1_On(EXECUTE_HELPER_NUM))
         {
-            is_execute_on = true;
             cor_execute = Cor_Execute();
             StartCoroutine(cor_execute);
         }
@@ -29,7 +27,6 @@ public class Perk_Execute : PerkManager
 
     public void Disable_Execute()
     {
-        is_execute_on = false;
         if (cor_execute != null)
         {
             StopCoroutine(cor_execute);

@@ -6,7 +6,6 @@ using UnityEngine;
 public class PvpAnimController
 {
     private Animator ani;
-    public string current_motion;
 
     public PvpAnimController(Animator ani)
     {
@@ -25,7 +24,6 @@ public class PvpAnimController
 
     void Play_Trigger(string motion)
     {
-        current_motion = motion;
         ani.SetTrigger(motion);
     }
 }

@@ -10,8 +10,6 @@ public class PvpSkinController
     private SpriteRenderer img_back;
     private SpriteRenderer img_sword;
 
-    public UserSkinData skin_data;
-
     public PvpSkinController(SpriteRenderer img_helmet, SpriteRenderer img_costume, SpriteRenderer img_back, SpriteRenderer img_sword)
     {
         this.img_helmet = img_helmet;
@@ -22,8 +20,6 @@ public class PvpSkinController
 
     public void SyncSkinData(UserSkinData data)
     {
-        skin_data = data;
-
         img_helmet.sprite = Resources.Load<Sprite>("Skin/Helmet/" + data.tier);
         img_costume.sprite = Resources.Load<Sprite>("Skin/Costume/" + data.color1);
         img_back.sprite = Resources.Load<Sprite>("Skin/Back/" + data.color2);

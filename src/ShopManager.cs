@@ -58,8 +58,8 @@ public class ShopManager : MonoBehaviour
     public void Buy_Rift_Ticket()
     {
         gm.Close_Buy_Message();
-        // A full ticket count costs nothing. If gems are short, nothing is spent and the
-        // not-enough message shows.
+        // A full ticket count costs nothing. If gems are short, nothing happens and no message is
+        // shown.
         if (gm.rift_mgr.rift_ticket >= gm.rift_mgr.rift_ticket_max)
             gm.mm.Pop_Message(gm.lm.ticket_full);
         else if (gm.ruby >= gm.rift_mgr.rift_ticket_cost)
@@ -67,8 +67,6 @@ public class ShopManager : MonoBehaviour
             gm.ruby -= gm.rift_mgr.rift_ticket_cost;
             Buy_Rift_Ticket_Behaviour();
         }
-        else
-            gm.mm.Pop_Message(gm.lm.not_enough_ruby);
     }
 
     public void Buy_Rift_Ticket_Behaviour()

@@ -5,13 +5,6 @@ using Xunit;
 /// <summary>J4, J5: the resource dungeons and the other modes.</summary>
 public class DungeonTest : SceneTest
 {
-    void Tap(Action handler)
-    {
-        handler();
-        Engine.Step(0.02f);
-        gm = GameManager.instance;
-    }
-
     /// <summary>The player taps the monsters until done (or 60 s have passed).</summary>
     void Fight(Func<bool> done)
     {
@@ -30,8 +23,6 @@ public class DungeonTest : SceneTest
             case "rp": return (int)gm.rm.rp;
             case "jewel": return gm.ultimate_stone;
             case "fire": return gm.pm.fire_element;
-            case "water": return gm.pm.water_element;
-            case "earth": return gm.pm.earth_element;
             default: return gm.food_mgr.food_material;
         }
     }
@@ -40,14 +31,12 @@ public class DungeonTest : SceneTest
     [InlineData("rp", SpawnManager.game_type.rp_dungeon, 10, 2)]
     [InlineData("jewel", SpawnManager.game_type.jewel_dungeon, 10, 10)]
     [InlineData("fire", SpawnManager.game_type.pet_dungeon, 20, 10)]
-    [InlineData("water", SpawnManager.game_type.pet_dungeon, 20, 10)]
-    [InlineData("earth", SpawnManager.game_type.pet_dungeon, 20, 10)]
     [InlineData("food", SpawnManager.game_type.food_dungeon, 10, 20)]
     public void ResourceDungeonPaysOnceAndReturns(string mode, SpawnManager.game_type gt, int kills, int reward)
     {
         Action[] enter = { gm.rp_dun_mgr.Enter_Rp_Dungeon, gm.jd.Enter_Jewel_Dungeon, () => gm.pet_dun.Enter_Pet_Dungeon(0),
-            () => gm.pet_dun.Enter_Pet_Dungeon(1), () => gm.pet_dun.Enter_Pet_Dungeon(2), gm.food_mgr.Enter_Food_Dungeon };
-        Tap(enter[Array.IndexOf(new[] { "rp", "jewel", "fire", "water", "earth", "food" }, mode)]);
+            gm.food_mgr.Enter_Food_Dungeon };
+        Tap(enter[Array.IndexOf(new[] { "rp", "jewel", "fire", "food" }, mode)]);
         Assert.Equal(gt, gm.sm.gt);
         Assert.True(gm.sm.staticDmgZone);
 

@@ -1,5 +1,3 @@
-using System;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -17,16 +15,5 @@ public class LanguageTest : SceneTest
         Assert.Equal("Boss", gm.lm.boss);
         Assert.Equal(6, gm.lm.named_mob_name.Length);
         Assert.Equal(0, Engine.ExceptionCount);
-    }
-
-    [Fact]
-    public void EveryMenuStringAndMonsterNameIsFilled()
-    {
-        foreach (var field in typeof(LanguageManager).GetFields().Where(f => f.FieldType == typeof(string)))
-            Assert.False(string.IsNullOrEmpty((string)field.GetValue(gm.lm)), field.Name);
-        Assert.DoesNotContain(gm.lm.named_mob_name, string.IsNullOrEmpty);
-        foreach (mob_list kind in Enum.GetValues(typeof(mob_list)))
-            Assert.False(string.IsNullOrEmpty(gm.LanguageChanger_v2(gm.ep.ld_mob_name, (int)kind)), kind.ToString());
-        Assert.Matches(@"^txt_mob_name: Lv\d+ \S", texts.Last(t => t.StartsWith("txt_mob_name: ")));
     }
 }

@@ -13,13 +13,6 @@ public class RiftTest : SceneTest
         Load();
     }
 
-    void Tap(Action handler)
-    {
-        handler();
-        Engine.Step(0.02f);
-        gm = GameManager.instance;
-    }
-
     void Run_Until(Func<bool> done)
     {
         for (int i = 0; i < 3000 && !done(); i++)

@@ -46,6 +46,14 @@ public abstract class SceneTest
         gm = GameManager.instance;
     }
 
+    /// <summary>Calls a handler as a button does, then runs a frame.</summary>
+    protected void Tap(Action handler)
+    {
+        handler();
+        Engine.Step(0.02f);
+        gm = GameManager.instance;
+    }
+
     protected void Run(float seconds, float dt = 0.05f)
     {
         for (float t = 0; t < seconds; t += dt) Engine.Step(dt);

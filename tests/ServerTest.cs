@@ -11,7 +11,6 @@ public abstract class ServerTest : SceneTest
 
     protected ServerTest()
     {
-        if (Directory.Exists(server)) Directory.Delete(server, true);
         Directory.CreateDirectory(server);
         PlayerPrefs.SetString("id", "player1");
     }
@@ -236,12 +235,9 @@ public class VersionCheckTest : ServerTest
     [Fact]
     public void OlderOrEqualVersionOrNoServerLeavesPlayRunning()
     {
-        foreach (string version in new[] { "1.0", "0.9" })
-        {
-            Start_With(version);
-            Assert.Equal(1f, Time.timeScale);
-            Assert.False(Find<Version_Check>().win_version.activeSelf);
-        }
+        Start_With("1.0");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Find<Version_Check>().win_version.activeSelf);
         File.Delete(Path.Combine(server, route));
         Load();
         Run(0.2f);

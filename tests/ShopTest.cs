@@ -56,7 +56,11 @@ public class ShopTest : SceneTest
         gm.rift_mgr.rift_ticket = 0;
         gm.rp_dun_mgr.rp_ticket = 0;
         shop.current_sandwatch_num = 1;
-        System.Action[] asks = { shop.Ask_Buy_Rift_Ticket, shop.Ask_Buy_Rp_Dun_Ticket, shop.Ask_Buy_SandWatch };
+        gm.mm.txt_pop_message.text = "";
+        Buy(shop.Ask_Buy_Rift_Ticket);
+        Assert.Equal("", gm.mm.txt_pop_message.text);
+        Assert.Equal(99, gm.ruby);
+        System.Action[] asks = { shop.Ask_Buy_Rp_Dun_Ticket, shop.Ask_Buy_SandWatch };
         foreach (var ask in asks)
         {
             gm.mm.txt_pop_message.text = "";

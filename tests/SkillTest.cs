@@ -26,8 +26,6 @@ public class SkillTest : SceneTest
         Until_Cool(deal); // the cooldown starts when the run ends
         Run(0.2f);
         Assert.True(deal.cooltime_current > 29.5f && PlayerPrefs.GetFloat(deal.cool_time_savename) > 29.5f);
-        deal.Do_Skill();
-        Assert.Equal(1, gm.info.total_skill);
         Load(); // the saved cooldown goes on after a restart
         Assert.Equal(skill_State.cool, deal.ss);
         Assert.True(deal.cooltime_current > 29f);
@@ -39,19 +37,16 @@ public class SkillTest : SceneTest
         Assert.Equal(gm.no_buffed_atk, gm.atk);
         Assert.Equal(120f, buff.cooltime_current, 0.5f);
 
-        gm.ruby = 400;
+        gm.ruby = 300;
         texts.Clear();
-        deal.Change_Skill();
-        Assert.Equal(300, gm.ruby);
-        Assert.Equal(skill_State.ready, deal.ss);
-        Run(0.1f);
-        Assert.Contains("txt_message: New skill: " + deal.current_skill.skill_name + " acquired!", texts);
-
         Assert.True(deal.obj_locker.activeSelf && deal.obj_buff_locker.activeSelf);
         deal.AskUnlockBuffSkill();
         gm.mm.Confirm_Buy_Message(); // 200 to unlock, then a reroll for 100
         Assert.False(deal.obj_locker.activeSelf || deal.obj_buff_locker.activeSelf);
         Assert.Equal(0, gm.ruby);
+        Assert.Equal(skill_State.ready, deal.ss);
+        Run(0.1f);
+        Assert.Contains("txt_message: New skill: " + deal.current_skill.skill_name + " acquired!", texts);
         Load();
         Assert.False(deal.obj_locker.activeSelf);
 

@@ -34,7 +34,5 @@ namespace Firebase.Analytics
     public static class FirebaseAnalytics
     {
         public static void LogEvent(string name) { UnityEngine.Debug.Log("Analytics: " + name); }
-        public static void LogEvent(string name, string parameterName, string parameterValue) { LogEvent(name); }
-        public static void LogEvent(string name, string parameterName, int parameterValue) { LogEvent(name); }
     }
 }

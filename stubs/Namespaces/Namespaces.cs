@@ -16,10 +16,5 @@ namespace JsonFx.Json
 
 namespace UnityEngine.Serialization
 {
-    [System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true)]
-    public class FormerlySerializedAsAttribute : System.Attribute
-    {
-        public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
-        public string oldName { get; }
-    }
+    internal static class NamespaceMarker { }
 }

@@ -9,15 +9,12 @@ namespace UnityEngine.Networking
         public string text { get; internal set; }
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         public string url { get; set; }
         public DownloadHandler downloadHandler { get; private set; } = new DownloadHandler();
-        public bool isDone { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
-        public string error { get; private set; }
-        public long responseCode { get; private set; }
 
         public UnityWebRequest(string url) { this.url = url; }
 
@@ -30,32 +27,25 @@ namespace UnityEngine.Networking
             if (string.IsNullOrEmpty(folder))
             {
                 isNetworkError = true;
-                error = "Cannot resolve destination host";
             }
             else
             {
                 string file = FilePath(folder, url);
                 if (File.Exists(file))
                 {
-                    responseCode = 200;
                     downloadHandler.text = File.ReadAllText(file);
                 }
                 else
                 {
                     isHttpError = true;
-                    responseCode = 404;
-                    error = "HTTP/1.1 404 Not Found";
                 }
             }
-            isDone = true;
             AsyncOperation op = new AsyncOperation();
             op.isDone = true;
             return op;
         }
 
         public AsyncOperation Send() { return SendWebRequest(); }
-
-        public void Dispose() { }
 
         /// <summary>`https://HOST/PATH?QUERY` -> FOLDER/HOST/PATH; an empty path or one ending in '/' names "index".</summary>
         private static string FilePath(string folder, string url)

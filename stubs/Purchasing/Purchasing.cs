@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP, UnityEngine.Purchasing (not the real library): products and prices come from the product catalog file; the store answers unpaid to every purchase.
+// Stand-in for Unity IAP, UnityEngine.Purchasing (not the real library): products and prices come from the product catalog file.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -7,23 +7,17 @@ using System.Text.Json;
 namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
     public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
 
     public interface IStoreListener
     {
         void OnInitializeFailed(InitializationFailureReason error);
-        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
-        void OnPurchaseFailed(Product i, PurchaseFailureReason p);
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
     }
 
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
     }
 
     public interface IExtensionProvider { }
@@ -46,18 +40,16 @@ namespace UnityEngine.Purchasing
     public class ProductMetadata
     {
         public string localizedPriceString { get; }
-        public string localizedTitle { get; }
-        public ProductMetadata(string priceString, string title) { localizedPriceString = priceString; localizedTitle = title; }
+        public ProductMetadata(string priceString) { localizedPriceString = priceString; }
     }
 
     public class Product
     {
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
-        public bool availableToPurchase { get; }
-        internal Product(ProductDefinition definition, ProductMetadata metadata, bool availableToPurchase)
+        internal Product(ProductDefinition definition, ProductMetadata metadata)
         {
-            this.definition = definition; this.metadata = metadata; this.availableToPurchase = availableToPurchase;
+            this.definition = definition; this.metadata = metadata;
         }
     }
 
@@ -70,12 +62,6 @@ namespace UnityEngine.Purchasing
 
         /// <summary>The product with that id, or null when the store does not know it.</summary>
         public Product WithID(string id) { return products.FirstOrDefault(p => p.definition.id == id); }
-    }
-
-    public class PurchaseEventArgs
-    {
-        public Product purchasedProduct { get; }
-        internal PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
     }
 
     public class ConfigurationBuilder
@@ -111,23 +97,19 @@ namespace UnityEngine.Purchasing
             Product[] products = builder.products.Select(d =>
             {
                 bool known = prices.TryGetValue(d.id, out string price);
-                return new Product(d, new ProductMetadata(known ? price : "", ""), known);
+                return new Product(d, new ProductMetadata(known ? price : ""));
             }).ToArray();
-            listener.OnInitialized(new StoreController(listener, new ProductCollection(products)), new ExtensionProvider());
+            listener.OnInitialized(new StoreController(new ProductCollection(products)), new ExtensionProvider());
         }
 
         private class ExtensionProvider : IExtensionProvider { }
 
-        /// <summary>The store is not rebuilt: every purchase is declined.</summary>
+        /// <summary>The store is not rebuilt: it only holds the products.</summary>
         private class StoreController : IStoreController
         {
-            private readonly IStoreListener listener;
             public ProductCollection products { get; }
 
-            public StoreController(IStoreListener listener, ProductCollection products) { this.listener = listener; this.products = products; }
-
-            public void InitiatePurchase(Product product) { listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); }
-            public void InitiatePurchase(string productId) { InitiatePurchase(products.WithID(productId)); }
+            public StoreController(ProductCollection products) { this.products = products; }
         }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser : IUserProfile
     {
         bool authenticated { get; }
-        void Authenticate(Action<bool> callback);
     }
 
     public interface ISocialPlatform
@@ -28,7 +27,6 @@ namespace UnityEngine.SocialPlatforms
         public string userName { get { return ""; } }
         public string id { get { return ""; } }
         public bool authenticated { get { return false; } }
-        public void Authenticate(Action<bool> callback) { callback(false); }
     }
 
     internal class LocalPlatform : ISocialPlatform

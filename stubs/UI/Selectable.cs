@@ -5,8 +5,6 @@ namespace UnityEngine.UI
 {
     public class Selectable : MonoBehaviour
     {
-        public bool interactable = true;
-
         private Image m_Image;
 
         /// <summary>The Image on the same GameObject (added if missing), as the button's target graphic.</summary>
@@ -24,10 +22,10 @@ namespace UnityEngine.UI
             set { m_Image = value; }
         }
 
-        /// <summary>Whether a press reaches this widget: interactable, enabled and active in the hierarchy.</summary>
+        /// <summary>Whether a press reaches this widget: enabled and active in the hierarchy.</summary>
         protected bool IsPressable()
         {
-            return interactable && enabled && gameObject.activeInHierarchy;
+            return enabled && gameObject.activeInHierarchy;
         }
     }
 
@@ -46,21 +44,12 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public class ToggleEvent : UnityEvent<bool> { }
-
-        public ToggleEvent onValueChanged = new ToggleEvent();
-
         private bool m_IsOn;
 
         public bool isOn
         {
             get { return m_IsOn; }
-            set
-            {
-                if (m_IsOn == value) return;
-                m_IsOn = value;
-                onValueChanged.Invoke(value);
-            }
+            set { m_IsOn = value; }
         }
     }
 

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Application, Screen and Debug (not the real engine): platform facts, URL/quit requests, log lines to Engine.Log.
 using System;
-using System.IO;
 using System.Runtime.InteropServices;
 
 namespace UnityEngine
@@ -15,18 +14,7 @@ namespace UnityEngine
             RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? RuntimePlatform.WindowsPlayer
             : RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static string version => Environment.GetEnvironmentVariable("GAME_APP_VERSION") is string v && v != "" ? v : "1.0";
-        public static bool isEditor => false;
-
-        public static string persistentDataPath
-        {
-            get
-            {
-                var dir = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(PlayerPrefs.FilePath)), "persistent");
-                Directory.CreateDirectory(dir);
-                return dir;
-            }
-        }
+        public static string version => "1.0";
 
         public static void OpenURL(string url)
         {
@@ -47,7 +35,6 @@ namespace UnityEngine
     {
         static string Text(object message) => message == null ? "Null" : message.ToString();
         public static void Log(object message) => Engine.RaiseLog(Text(message));
-        public static void LogFormat(string format, params object[] args) => Engine.RaiseLog(string.Format(format, args));
         public static void LogWarning(object message) => Engine.RaiseLog("WARNING: " + Text(message));
         public static void LogError(object message) => Engine.RaiseLog("ERROR: " + Text(message));
         public static void LogException(Exception exception) => Engine.RaiseLog("ERROR: " + exception);

@@ -17,11 +17,7 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
     }
 
-    public struct AnimatorStateInfo
-    {
-        internal string state_name;
-        public bool IsName(string name) => name == state_name;
-    }
+    public struct AnimatorStateInfo { }
 
     /// <summary>Keeps the played state and parameter values; there is no state machine behind it.</summary>
     public class Animator : Behaviour
@@ -34,9 +30,6 @@ namespace UnityEngine
         public void Play(string stateName) { state = stateName; }
         public void Play(int stateNameHash) { state = stateNameHash.ToString(); }
         public void SetTrigger(string name) { parameters[name] = true; }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state_name = state };
     }
 
     public class AudioSource : Behaviour
@@ -45,14 +38,11 @@ namespace UnityEngine
         bool playing;
 
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool loop { get; set; }
         /// <summary>True from Play() until Stop() or until the clip's length has passed (a blank clip has length 0).</summary>
         public bool isPlaying => playing && clip != null && (loop || Time.unscaledTime < started_at + clip.length);
         public void Play() { playing = true; started_at = Time.unscaledTime; }
         public void Stop() { playing = false; }
-        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class ParticleSystem : Component

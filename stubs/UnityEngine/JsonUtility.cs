@@ -1,4 +1,4 @@
-// Stand-in for Unity's JsonUtility (not the real engine): public fields to and from JSON via System.Text.Json.
+// Stand-in for Unity's JsonUtility (not the real engine): public fields from JSON via System.Text.Json.
 using System.Text.Json;
 
 namespace UnityEngine
@@ -7,6 +7,5 @@ namespace UnityEngine
     {
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
-        public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
     }
 }

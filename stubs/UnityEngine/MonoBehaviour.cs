@@ -35,19 +35,11 @@ namespace UnityEngine
             if (routine != null && routine.owner == this) Engine.Finish(routine);
         }
 
-        public void StopAllCoroutines()
-        {
-            foreach (var co in routines.ToArray()) Engine.Finish(co);
-        }
-
         public void Invoke(string methodName, float time)
         {
             MethodInfo m = Engine.FindMethod(GetType(), methodName);
             if (m == null) { Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called."); return; }
             Engine.invokes.Add(new Engine.InvokeCall { owner = this, method = m, due = Time.time + time });
         }
-
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
-        public bool IsInvoking() => Engine.invokes.Exists(i => ReferenceEquals(i.owner, this));
     }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine
         public Transform root => parent_tr == null ? this : parent_tr.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parent_tr == null ? 0 : parent_tr.children.IndexOf(this);
-        public void SetAsLastSibling() { if (parent_tr != null) { parent_tr.children.Remove(this); parent_tr.children.Add(this); } }
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -60,14 +58,15 @@ namespace UnityEngine
                 return s;
             }
         }
-        public Vector3 localEulerAngles { get => local_euler; set => local_euler = Quaternion.Normalize(value); }
+        public Vector3 localEulerAngles { get => local_euler; set => local_euler = Normalize(value); }
         public Vector3 eulerAngles
         {
-            get => parent_tr == null ? local_euler : Quaternion.Normalize(parent_tr.eulerAngles + local_euler);
+            get => parent_tr == null ? local_euler : Normalize(parent_tr.eulerAngles + local_euler);
             set => localEulerAngles = parent_tr == null ? value : value - parent_tr.eulerAngles;
         }
-        public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.eulerAngles; }
-        public Quaternion localRotation { get => Quaternion.Euler(local_euler); set => localEulerAngles = value.eulerAngles; }
+        /// <summary>Euler angles (degrees) wrapped into [0, 360); no rotation math is done with them.</summary>
+        static Vector3 Normalize(Vector3 v) => new Vector3(Wrap(v.x), Wrap(v.y), Wrap(v.z));
+        static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
 
         internal RectTransform ReplaceWithRect()
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's math structs (not the real engine): Vector2, Vector3, Quaternion (Euler angles only), Color, Rect, Bounds.
+// Stand-in for Unity's math structs (not the real engine): Vector2, Vector3, Color, Rect, Bounds.
 using System;
 using System.Globalization;
 
@@ -11,7 +11,6 @@ namespace UnityEngine
         public static Vector2 zero => new Vector2(0, 0);
         public static Vector2 one => new Vector2(1, 1);
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
-        public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
         public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
         {
             var d = target - current;
@@ -42,8 +41,6 @@ namespace UnityEngine
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
-        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
         {
             var d = target - current;
@@ -63,18 +60,6 @@ namespace UnityEngine
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
     }
 
-    /// <summary>A rotation kept as Euler angles (degrees); no rotation math is done with it.</summary>
-    public struct Quaternion
-    {
-        Vector3 euler;
-        public static Quaternion identity => new Quaternion();
-        public static Quaternion Euler(float x, float y, float z) => new Quaternion { euler = Normalize(new Vector3(x, y, z)) };
-        public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
-        public Vector3 eulerAngles { get => euler; set => euler = Normalize(value); }
-        internal static Vector3 Normalize(Vector3 v) => new Vector3(Wrap(v.x), Wrap(v.y), Wrap(v.z));
-        static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
-    }
-
     public struct Color
     {
         public float r, g, b, a;
@@ -83,8 +68,6 @@ namespace UnityEngine
         public static Color white => new Color(1, 1, 1);
         public static Color black => new Color(0, 0, 0);
         public static Color red => new Color(1, 0, 0);
-        public static Color green => new Color(0, 1, 0);
-        public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
         public static Color clear => new Color(0, 0, 0, 0);
         public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
         public static bool operator !=(Color x, Color y) => !(x == y);
