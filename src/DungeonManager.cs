@@ -91,7 +91,6 @@ public class DungeonManager : MonoBehaviour
             gm.bhm.Save_Target_Hp();
         }
 
-        gm.info.Save();
         PlayerPrefs.SetInt(gm.gt_savename, (int)SpawnManager.game_type.field);
         gm.GoToMain();
     }
@@ -119,7 +118,6 @@ public class DungeonManager : MonoBehaviour
     IEnumerator Cor_Wait_And_Enter(UnityAction enter_action)
     {
         yield return new WaitForSeconds(wait_time);
-        gm.info.Save();
         enter_action();
     }
 

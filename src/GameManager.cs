@@ -547,6 +547,7 @@ public class GameManager : MonoBehaviour
 
     public void GoToMain()
     {
+        info.Save();
         SceneManager.LoadScene("Main");
     }
 

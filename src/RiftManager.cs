@@ -121,8 +121,6 @@ public class RiftManager : MonoBehaviour
         {
             rift_stage++;
             PlayerPrefs.SetInt(rift_stage_savename, rift_stage);
-            // The clear just counted (SpawnManager) is kept before the scene reloads.
-            gm.info.Save();
             Enter_Rift_Dungeon();
         }
     }

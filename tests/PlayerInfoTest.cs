@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J13: the player info labels, counters and nickname archive.</summary>
+/// <summary>J13: the player info labels, counters and nickname archive, kept across a mode entry.</summary>
 public class PlayerInfoTest : SceneTest
 {
     [Fact]
@@ -24,9 +24,10 @@ public class PlayerInfoTest : SceneTest
         gm.info.NickNameArchive("Bob");
         gm.info.Refresh();
         Assert.Contains("info_total_play_time: 0:00:05", texts);
-        gm.info.Save();
+        texts.Clear();
 
-        Load();
+        Tap(gm.rift_mgr.Enter_Rift_Dungeon);
+        Assert.Equal(SpawnManager.game_type.rift, gm.sm.gt);
         Assert.Contains("info_total_touch: 2", texts);
         Assert.Contains("info_total_mail: 1", texts);
         Assert.Equal(2, gm.cash_mgr.vip_lv);
