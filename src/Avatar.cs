@@ -42,7 +42,7 @@ public class Avatar {
         GameObject avatarRootObj = GameObject.Instantiate(baseObject);
 
         AvatarComponent = avatarRootObj.GetComponent<PvpAvatar>();
-        avatarRootObj.transform.localScale = 5 * Vector3.one;
+        avatarRootObj.transform.localScale = size * Vector3.one;
         bodyObj = avatarRootObj;
         GetPvpAvatar().Initialize();
     }

@@ -107,6 +107,9 @@ public class BotChecker_Avatar : BotChecker
         alphaFloatForExampleAvatar = 0.5f;
 
         isSelected = false;
+        // The last pick's check mark goes with it, so no choice looks selected.
+        foreach (RectTransform rect in SelectionRects)
+            rect.transform.Find("Check").gameObject.SetActive(false);
         baseObject.SetActive(true);
         isActive = true;
         

@@ -49,7 +49,8 @@ public class EpicSwordTester : MonoBehaviour
         style.margin = new RectOffset(10, 10, 10, 10);
         style.border = new RectOffset(5, 5, 5, 5);
 
-        style.normal.background = MakeTex(600, 1, Color.white);
+        if (style.normal.background == null)
+            style.normal.background = MakeTex(600, 1, Color.white);
         style.normal.textColor = Color.black;
         style.wordWrap = true;
         GUILayout.FlexibleSpace();

@@ -544,7 +544,7 @@ public class HelperManager : MonoBehaviour
             // With int arguments, Random.Range returns an integer from 0 to 99.
             float rand_crit = UnityEngine.Random.Range(0, 100);
 
-            if (rand_crit <= current_helper.crit_chance)
+            if (rand_crit < current_helper.crit_chance)
             {
                 is_crit = true;
                 current_dmg = current_helper.helper_crit_dmg;

@@ -76,6 +76,7 @@ public class HelperSkill_Melee_7 : HelperSkill
                 // The coroutine stops itself here; Start_Cool_Timer has already stopped it too, so
                 // the cooldown starts only once per run.
                 StopCoroutine(CorActiveSkillCur);
+                yield break;
             }
         }
     }

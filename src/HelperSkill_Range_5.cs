@@ -44,8 +44,9 @@ public class HelperSkill_Range_5 : HelperSkill
             StartCoroutine(Cor_Current_Active);
 
             skill_on = true;
-            Count_Extra_Stat();
-            Count_Extra_Dmg();
+            // Stats and damage are recounted first, so a re-trigger while boosted doubles only once.
+            helper.helper_mgr.Count_Stat(helper);
+            helper.helper_mgr.Count_Dmg(helper);
             Play_Skill_Effect();
             eff_buff_skill.SetActive(true);
             Play_Skill_Sound();

@@ -512,7 +512,6 @@ public class MainScene
             skin.img_icon = skin.gameObject.AddComponent<Image>();
             mgr.skin[i] = skin;
         }
-        mgr.now_skin = mgr.skin[0];
         return mgr;
     }
 

@@ -243,7 +243,7 @@ public class Perk_DuelBlade : PerkManager
         gm.skill_mgr.current_skill.Count_AtkSkill_Double_Chance();
         curDoubleChance = gm.skill_mgr.current_skill.cur_AtkSkill_Double_Chance;
         int curRan = Random.Range(0, 100);
-        if (curRan <= curDoubleChance)
+        if (curRan < curDoubleChance)
         {
             Debug.Log("쿨 초기화 성공");
             riftBladeCoolCur = 0;
@@ -284,7 +284,7 @@ public class Perk_DuelBlade : PerkManager
         {
             int _ranVal = Random.Range(0, 100);
             // A winning roll gives 2 stacks instead of 1.
-            if (_ranVal <= perkSuperMgr.GetAmount<float>(EPerkType.DuelBlade, 2))
+            if (_ranVal < perkSuperMgr.GetAmount<float>(EPerkType.DuelBlade, 2))
             {
                 stack_cur += 2 + extraStackValue;
                 effExtraStack.SetActive(false);

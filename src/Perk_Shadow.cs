@@ -673,11 +673,10 @@ public class ShadowMonster
 
   bool IsCritAttack()
   {
-    // Range with float arguments is inclusive of 0, so a chance of 0 still crits when the roll is
-    // exactly 0.
+    // Range with int arguments rolls 0 to 99, so a chance of 0 never crits.
     float critChanceWill = Random.Range(0, 100);
 
-    if (critChanceWill <= perk_mgr.critChance)
+    if (critChanceWill < perk_mgr.critChance)
     {
       return true;
     }

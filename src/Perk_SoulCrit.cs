@@ -32,9 +32,8 @@ public class Perk_SoulCrit : PerkManager
         float soul_attack_crit_chance = GameManager.instance.soulatk_crit_chance;
 
         int rnd_chance = Random.Range(0, 100);
-        // Using <= with Range(0, 100) gives one extra percent: a chance of 0 still hits on a roll
-        // of 0.
-        if (rnd_chance <= soul_attack_crit_chance)
+        // The roll is 0 to 99, so a chance of 0 never hits.
+        if (rnd_chance < soul_attack_crit_chance)
         {
           return true;
         }

@@ -60,11 +60,12 @@ public class Send_Item : MonoBehaviour
         yield return www.Send();
 
         gm.daily_check.icon_loading.SetActive(false);
+        // Cleared once the answer is in, so a bad answer that ends the coroutine allows a retry.
+        is_on = false;
 
         if (www.isNetworkError || www.isHttpError)
         {
             gm.mm.Pop_Message(gm.lm.server_connect_fail);
-            is_on = false;
             yield break;
         }
         else
@@ -302,8 +303,7 @@ public class Send_Item : MonoBehaviour
             }
         }
         // Reached only after a successful response; on a network or HTTP error the coroutine ends
-        // earlier, after clearing is_on.
-        is_on = false;
+        // earlier.
         gm.server.Ban_Check();
     }
 }

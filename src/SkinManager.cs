@@ -88,12 +88,12 @@ public class SkinManager : MonoBehaviour
         // First run equips index 0 and marks skin 0 as owned.
         if (!PlayerPrefs.HasKey(current_skin_savename))
         {
-            current_skin = 0;
+            _current_skin = 0;
             PlayerPrefs.SetInt(current_skin_savename, current_skin);
             PlayerPrefs.SetInt(skin_savename + 0, 1);
         }
 
-        current_skin = PlayerPrefs.GetInt(current_skin_savename);
+        _current_skin = PlayerPrefs.GetInt(current_skin_savename);
         select_skin = current_skin;
         now_skin = skin[current_skin];
 

@@ -1025,11 +1025,10 @@ public class SpawnManager : MonoBehaviour
                     // jumps to 99. So a jump never sets a new record.
                     if ((monster_lv < highest_lv - 1) && (gm.stage_jump_chance > 0f))
                     {
-                        // Random.Range on ints excludes the maximum, so the roll is 0..99 and the
-                        // jump chance is compared as a whole percent.
-                        float success_jump_chance = Random.Range(0, 100);
+                        // The roll is a float in 0..100, so a fractional jump chance counts as it is.
+                        float success_jump_chance = Random.Range(0f, 100f);
 
-                        if (success_jump_chance <= gm.stage_jump_chance)
+                        if (success_jump_chance < gm.stage_jump_chance)
                         {
                             // The check runs again for the skipped stage, so jumping over a
                             // boundary still flags the change.

@@ -40,9 +40,8 @@ public class UiPosition_List : UiPosition
     void Awake()
     {
         var base_rect = win_base.GetComponent<RectTransform>();
-        // Rows are Length / 4 + 1, so an exact multiple of 4 gets one empty row; 8 items give
-        // height 225.
-        base_rect.sizeDelta = new Vector2(base_rect.sizeDelta.x, (1 + obj_item.Length / 4) * 75);
+        // Rows are Length / 4 rounded up; 8 items give height 150, 9 give 225.
+        base_rect.sizeDelta = new Vector2(base_rect.sizeDelta.x, ((obj_item.Length + 3) / 4) * 75);
         base_rect.localPosition = new Vector3(0, (base_rect.sizeDelta.y / 2) * -1, 0);
 
         float start_x = -111;

@@ -15,8 +15,8 @@ public class status
 public class Version_Check : MonoBehaviour
 {
 	public GameObject win_version;
-	private float current_ver;
-    private float local_ver;
+	private System.Version current_ver;
+    private System.Version local_ver;
 
     GameManager gm;
 
@@ -65,12 +65,10 @@ public class Version_Check : MonoBehaviour
 
             JsonData player = JsonMapper.ToObject(myBody);
 
-            // Invariant culture keeps "1.5" parsing the same on devices using a comma decimal
-            // separator.
-            current_ver = float.Parse(player["version"].ToString(), CultureInfo.InvariantCulture);
+            current_ver = new System.Version(player["version"].ToString());
             Debug.Log(current_ver);
-            // Versions compare as floats, so "1.10" reads as 1.1 and ranks below "1.9".
-            local_ver = float.Parse(Application.version, CultureInfo.InvariantCulture);
+            // Versions compare part by part, so "1.10" ranks above "1.9" and "1.0.1" above "1.0".
+            local_ver = new System.Version(Application.version);
 
             // Only a newer server version blocks play; equal or older leaves the title screen
             // untouched.

@@ -28,11 +28,11 @@ public class WorldEffect : MonoBehaviour
         effect[(int)type].SetActive(false);
         effect[(int)type].SetActive(true);
 
+        // Scales this whole object, not just the chosen effect, before the effect is placed.
+        transform.localScale = size * Vector3.one;
         Vector3 pos = Player.instace.transform.position;
         // Position is an offset from the player; the passed z is dropped.
         effect[(int)type].transform.position = new Vector3(pos.x + position.x, pos.y + position.y);
-        // Scales this whole object, not just the chosen effect, and z scale becomes 0.
-        transform.localScale = new Vector3(size, size);
     }
 
     public void ActiveUiEffect(EWorldEffectType type, Vector3 position, float size = 1f)
@@ -40,6 +40,6 @@ public class WorldEffect : MonoBehaviour
         effect[(int)type].SetActive(false);
         effect[(int)type].SetActive(true);
         effect[(int)type].transform.localPosition = position;
-        transform.localScale = new Vector3(size, size);
+        transform.localScale = size * Vector3.one;
     }
 }

@@ -148,6 +148,21 @@ public class HelperTest : SceneTest
     }
 
     [Fact]
+    public void MeleeSevenBoostEndsWithItsIconOff()
+    {
+        PlayerPrefs.SetInt("melee_helper_grade_7", 1);
+        PlayerPrefs.SetInt("melee_helper_lv_7", 1);
+        PlayerPrefs.SetInt("current_helper_melee", 7);
+        Load();
+        Helper h = gm.melee_helper_mgr.helper[7];
+        h.skill.Do_Active_Skill();
+        for (int i = 0; i < 2000 && h.skill.skill_on; i++) Engine.Step(0.05f);
+        Run(2f);
+        InstantStat icon = System.Array.Find(gm.instant_stat_mgr.icons, x => x.type == EInstantStatType.helper_m7_active);
+        Assert.Equal((false, ""), (icon.gameObject.activeSelf, icon.txt_left_time.text));
+    }
+
+    [Fact]
     public void BoostedHelperInfoIsRestoredWhenItsSkillEnds()
     {
         PlayerPrefs.SetInt("range_helper_grade_5", 1);
@@ -156,6 +171,9 @@ public class HelperTest : SceneTest
         Load();
         Helper h = range.helper[5];
         for (int i = 0; i < 10000 && !h.skill.skill_on; i++) Engine.Step(0.05f);
+        BigInteger boosted = h.helper_dmg;
+        h.skill.Do_Active_Skill(); // fired again while boosted: still double, not quadruple
+        Assert.Equal(boosted, h.helper_dmg);
         range.Open_Info(5);
         Assert.Equal("0.2s", range.txt_atk_speed.text);
         Run(7f);

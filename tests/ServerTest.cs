@@ -115,6 +115,8 @@ public class RestoreItemsTest : ServerTest
         Assert.Equal(0, gm.ruby);
         Assert.False(gm.daily_check.icon_loading.activeSelf);
 
+        Serve(route, "{\"sendItem\":\"rfpx\"}"); // an amount that does not parse ends the request
+        Get_Item();
         Serve(route, "{\"sendItem\":\"ruby7\"}");
         Get_Item();
         Assert.Equal(7, gm.ruby);

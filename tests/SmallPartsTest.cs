@@ -12,9 +12,9 @@ public class SmallPartsTest : SceneTest
         UiPosition row = Find<UiPosition>("Reward_Row");
         Assert.Equal(new[] { -150f, 0f, 150f }, Array.ConvertAll(row.obj_item, o => o.transform.localPosition.x));
         UiPosition_List grid = Find<UiPosition_List>("Item_Grid");
-        Assert.Equal(225f, grid.win_base.GetComponent<RectTransform>().sizeDelta.y);
-        Assert.Equal(new Vector3(-111f, 74f, 0f), grid.obj_item[0].transform.localPosition);
-        Assert.Equal(new Vector3(-111f, 0f, 0f), grid.obj_item[4].transform.localPosition);
+        Assert.Equal(150f, grid.win_base.GetComponent<RectTransform>().sizeDelta.y);
+        Assert.Equal(new Vector3(-111f, 36.5f, 0f), grid.obj_item[0].transform.localPosition);
+        Assert.Equal(new Vector3(-111f, -37.5f, 0f), grid.obj_item[4].transform.localPosition);
 
         GameObject win = gm.mm.win_sword;
         Menu menu = win.GetComponent<Menu>();
