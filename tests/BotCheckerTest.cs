@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J15: the bot checker pays a right pick by type and locks a wrong one for 5*10^n s.</summary>
+/// <summary>The bot checker pays a right pick by type and locks a wrong one for 5*10^n s.</summary>
 public class BotCheckerTest : SceneTest
 {
     BotChecker_Avatar bc => gm.bc;

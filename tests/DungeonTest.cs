@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J4, J5: the resource dungeons and the other modes.</summary>
+/// <summary>The resource dungeons and the other modes.</summary>
 public class DungeonTest : SceneTest
 {
     /// <summary>The player taps the monsters until done (or 60 s have passed).</summary>

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J19: the epic sword developer panel (EpicSwordTester) over EpicSwordManager.</summary>
+/// <summary>The epic sword developer panel (EpicSwordTester) over EpicSwordManager.</summary>
 public class EpicSwordTest : SceneTest
 {
     const string Earn = "이 마검 얻기", Hon = "이 마검 혼 얻기", AllHon = "모든 혼 얻기";

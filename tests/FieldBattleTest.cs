@@ -2,7 +2,7 @@ using Keiwando.BigInteger;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J1: the main scene starts and the field battle runs.</summary>
+/// <summary>The main scene starts and the field battle runs.</summary>
 public class FieldBattleTest : SceneTest
 {
     [Fact]

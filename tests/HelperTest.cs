@@ -2,7 +2,7 @@ using Keiwando.BigInteger;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J6: helpers are unlocked with pieces, equipped, levelled, upgraded and fight with their skill.</summary>
+/// <summary>Helpers are unlocked with pieces, equipped, levelled, upgraded and fight with their skill.</summary>
 public class HelperTest : SceneTest
 {
     HelperManager range => gm.range_helper_mgr;

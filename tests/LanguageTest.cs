@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J21: labels take their text from the language tables (LanguageTranslater, LanguageSetter_List, Language_Menu).</summary>
+/// <summary>Labels take their text from the language tables (LanguageTranslater, LanguageSetter_List, Language_Menu).</summary>
 public class LanguageTest : SceneTest
 {
     [Fact]

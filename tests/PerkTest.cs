@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J8: field boss kills give the equipped perk set exp and levels; each set shows its effects.</summary>
+/// <summary>Field boss kills give the equipped perk set exp and levels; each set shows its effects.</summary>
 public class PerkTest : SceneTest
 {
     PerkSuperManager psm { get { return gm.perkSuperMgr; } }

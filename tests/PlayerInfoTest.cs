@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J13: the player info labels, counters and nickname archive, kept across a mode entry.</summary>
+/// <summary>The player info labels, counters and nickname archive, kept across a mode entry.</summary>
 public class PlayerInfoTest : SceneTest
 {
     [Fact]
@@ -40,7 +40,7 @@ public class PlayerInfoTest : SceneTest
     }
 }
 
-/// <summary>J14: the daily event's button, day slots and rewards inside its window.</summary>
+/// <summary>The daily event's button, day slots and rewards inside its window.</summary>
 public class DailyEventTest : SceneTest
 {
     bool Check(string day)
@@ -80,7 +80,7 @@ public class DailyEventTest : SceneTest
     }
 }
 
-/// <summary>J22: the ruby fly appears after its countdown and pays when tapped.</summary>
+/// <summary>The ruby fly appears after its countdown and pays when tapped.</summary>
 public class RubyFlyTest : SceneTest
 {
     [Fact]
@@ -124,7 +124,7 @@ public class RubyFlyTest : SceneTest
     }
 }
 
-/// <summary>J23: soul gauge and surplus, stage unlocks, effects and shakes.</summary>
+/// <summary>Soul gauge and surplus, stage unlocks, effects and shakes.</summary>
 public class SoulGaugeTest : SceneTest
 {
     [Fact]

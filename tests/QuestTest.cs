@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J12: quests are rolled and saved, progress comes from play, and rewards are paid.</summary>
+/// <summary>Quests are rolled and saved, progress comes from play, and rewards are paid.</summary>
 public class QuestTest : SceneTest
 {
     QuestControl qc => gm.qc;

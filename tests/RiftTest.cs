@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J3: the rift dungeon.</summary>
+/// <summary>The rift dungeon.</summary>
 public class RiftTest : SceneTest
 {
     /// <summary>A save whose attack kills a rift monster at a blow.</summary>

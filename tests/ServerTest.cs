@@ -4,7 +4,7 @@ using Keiwando.BigInteger;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The server jobs: the answers are files in a temp folder named by GAME_SERVER_DIR.</summary>
+/// <summary>Tests against the game server: the answers are files in a temp folder named by GAME_SERVER_DIR.</summary>
 public abstract class ServerTest : SceneTest
 {
     protected readonly string server = Path.Combine(Temp, "server");
@@ -31,7 +31,7 @@ public abstract class ServerTest : SceneTest
     }
 }
 
-/// <summary>J16: Send_Item.Get_Item.</summary>
+/// <summary>Send_Item.Get_Item.</summary>
 public class RestoreItemsTest : ServerTest
 {
     const string route = "game-server.example/api/v1/users/player1/receive_item";
@@ -123,7 +123,7 @@ public class RestoreItemsTest : ServerTest
     }
 }
 
-/// <summary>J17: RubyChanger Start_Check, Open_Window, Get_Ruby_Change.</summary>
+/// <summary>RubyChanger Start_Check, Open_Window, Get_Ruby_Change.</summary>
 public class RubyChangeTest : ServerTest
 {
     void Answer(int change)
@@ -197,7 +197,7 @@ public class RubyChangeTest : ServerTest
     }
 }
 
-/// <summary>J18: Version_Check at the start of the field, GoToAppStore and Exit.</summary>
+/// <summary>Version_Check at the start of the field, GoToAppStore and Exit.</summary>
 public class VersionCheckTest : ServerTest
 {
     const string route = "version.game-api.example/api/current_version";
@@ -248,7 +248,7 @@ public class VersionCheckTest : ServerTest
     }
 }
 
-/// <summary>J20: IapCostTextManager's price labels from the store.</summary>
+/// <summary>IapCostTextManager's price labels from the store.</summary>
 public class StorePricesTest : ServerTest
 {
     [Fact]

@@ -2,7 +2,7 @@ using Keiwando.BigInteger;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J11: the shop's tickets and sandwatches.</summary>
+/// <summary>The shop's tickets and sandwatches.</summary>
 public class ShopTest : SceneTest
 {
     ShopManager shop => Find<ShopManager>();

@@ -2,7 +2,7 @@ using Keiwando.BigInteger;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J7: the deal and buff sword skills fire, cool down, reroll and unlock; rfp mode spends rfp.</summary>
+/// <summary>The deal and buff sword skills fire, cool down, reroll and unlock; rfp mode spends rfp.</summary>
 public class SkillTest : SceneTest
 {
     SkillManager deal => gm.skill_mgr;

@@ -2,7 +2,7 @@ using Keiwando.BigInteger;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J9 skins and J10 skin upgrades.</summary>
+/// <summary>Skins and skin upgrades.</summary>
 public class SkinTest : SceneTest
 {
     [Fact]

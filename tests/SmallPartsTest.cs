@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J24: the small parts do what their code says when their object is in the scene.</summary>
+/// <summary>The small parts do what their code says when their object is in the scene.</summary>
 public class SmallPartsTest : SceneTest
 {
     [Fact]

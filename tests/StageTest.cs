@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J2: field stage progression (bosses, stages, worlds, milestones, training, ranker keeper).</summary>
+/// <summary>Field stage progression (bosses, stages, worlds, milestones, training, ranker keeper).</summary>
 public class StageTest : SceneTest
 {
     /// <summary>The player reaches the next monster and taps it to death (one tap if strong).</summary>
