@@ -80,7 +80,7 @@ public class SkillTest : SceneTest
         Assert.Equal((skill_State.cool, 1), (deal.ss, gm.info.total_skill));
 
         gm.rift_mgr.rfp = 99; // rfp mode with too little rfp: fires unboosted
-        deal.Chance_Rfp_Skill_State();
+        buff.Chance_Rfp_Skill_State();
         buff.Do_Skill();
         Assert.Equal((99, false), (gm.rift_mgr.rfp, buff.rfp_skill_use));
     }
