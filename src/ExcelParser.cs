@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Num = System.Numerics.BigInteger;
+using System.Numerics;
 
 /// <summary>
 /// Holds the game's data tables. The constructor loads every table from Resources.
@@ -76,8 +76,8 @@ public class ExcelParser
     /// <summary>
     /// Rule values as fractions: [0] numerator, [1] denominator (1.08 is 27/25).
     /// </summary>
-    Dictionary<string, Num[]> monster_rule = new Dictionary<string, Num[]>();
-    Dictionary<string, Num[]> rp_rule = new Dictionary<string, Num[]>();
+    Dictionary<string, BigInteger[]> monster_rule = new Dictionary<string, BigInteger[]>();
+    Dictionary<string, BigInteger[]> rp_rule = new Dictionary<string, BigInteger[]>();
 
     public ExcelParser()
     {
@@ -191,9 +191,9 @@ public class ExcelParser
         }
     }
 
-    Dictionary<string, Num[]> Load_Rule(string file)
+    Dictionary<string, BigInteger[]> Load_Rule(string file)
     {
-        var rule = new Dictionary<string, Num[]>();
+        var rule = new Dictionary<string, BigInteger[]>();
         foreach (var row in CSVReader.Read_Text(file))
         {
             rule[row["key"]] = Parse_Fraction(row["value"]);
@@ -204,13 +204,13 @@ public class ExcelParser
     /// <summary>
     /// "1.08" gives 27/25, "20" gives 20/1.
     /// </summary>
-    static Num[] Parse_Fraction(string text)
+    static BigInteger[] Parse_Fraction(string text)
     {
         string[] parts = text.Split('.');
-        Num num = Num.Parse(parts[0] + (parts.Length > 1 ? parts[1] : ""), CultureInfo.InvariantCulture);
-        Num den = Num.Pow(10, parts.Length > 1 ? parts[1].Length : 0);
-        Num gcd = Num.GreatestCommonDivisor(num, den);
-        return new Num[] { num / gcd, den / gcd };
+        BigInteger num = BigInteger.Parse(parts[0] + (parts.Length > 1 ? parts[1] : ""), CultureInfo.InvariantCulture);
+        BigInteger den = BigInteger.Pow(10, parts.Length > 1 ? parts[1].Length : 0);
+        BigInteger gcd = BigInteger.GreatestCommonDivisor(num, den);
+        return new BigInteger[] { num / gcd, den / gcd };
     }
 
     /// <summary>
@@ -219,11 +219,11 @@ public class ExcelParser
     /// </summary>
     public string Monster_Value(int lv, string column)
     {
-        Num[] hp_base = monster_rule["hp_base"];
-        Num[] growth = monster_rule["hp_growth"];
-        Num[] mult = monster_rule[column];
+        BigInteger[] hp_base = monster_rule["hp_base"];
+        BigInteger[] growth = monster_rule["hp_growth"];
+        BigInteger[] mult = monster_rule[column];
 
-        Num hp = hp_base[0] * Num.Pow(growth[0], lv) / (hp_base[1] * Num.Pow(growth[1], lv));
+        BigInteger hp = hp_base[0] * BigInteger.Pow(growth[0], lv) / (hp_base[1] * BigInteger.Pow(growth[1], lv));
         return (hp * mult[0] / mult[1]).ToString(CultureInfo.InvariantCulture);
     }
 
@@ -232,13 +232,13 @@ public class ExcelParser
     /// </summary>
     public string Rp_Acc(int lv)
     {
-        Num[] rp_base = rp_rule["rp_base"];
-        Num a = rp_rule["rp_growth"][0];
-        Num b = rp_rule["rp_growth"][1];
+        BigInteger[] rp_base = rp_rule["rp_base"];
+        BigInteger a = rp_rule["rp_growth"][0];
+        BigInteger b = rp_rule["rp_growth"][1];
 
         // g = a/b: the sum is (a^(lv+1) - b^(lv+1)) / ((a - b) * b^lv).
-        Num sum_num = Num.Pow(a, lv + 1) - Num.Pow(b, lv + 1);
-        Num sum_den = (a - b) * Num.Pow(b, lv);
+        BigInteger sum_num = BigInteger.Pow(a, lv + 1) - BigInteger.Pow(b, lv + 1);
+        BigInteger sum_den = (a - b) * BigInteger.Pow(b, lv);
         return (rp_base[0] * sum_num / (rp_base[1] * sum_den)).ToString(CultureInfo.InvariantCulture);
     }
 }
