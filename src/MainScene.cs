@@ -164,8 +164,7 @@ public class MainScene
         Daily_Event(ui);
         Iap_Cost_Text_Manager(ui);
         World_Effect();
-        SoulAttack soul_attack = Add<SoulAttack>("SoulAttack", ui);
-        soul_attack.percent_origin = 100f;
+        Add<SoulAttack>("SoulAttack", ui).percent_origin = 100f;
         Labels(ui);
         Ui_Positions(ui);
         Button btn_sword = Add<Button>("Btn_Sword_Menu", ui);

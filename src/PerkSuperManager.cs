@@ -180,8 +180,7 @@ public class PerkSuperManager : MonoBehaviour
 
     public T GetAmount<T>(EPerkType type, int index)
     {
-        PerkManager mgr = Get_Perk_Mgr(type);
-        return (T)Convert.ChangeType(mgr.perk[index].amount, typeof(T), CultureInfo.InvariantCulture);
+        return (T)Convert.ChangeType(Get_Perk_Mgr(type).perk[index].amount, typeof(T), CultureInfo.InvariantCulture);
     }
 
     /// <summary>
