@@ -336,7 +336,7 @@ public class GameManager : MonoBehaviour
         }
         // A running buff skill adds its percent too; soul rush (buff skill 3) raises the soul attack instead.
         Skill buff_skill = buff_skill_mgr.current_skill;
-        if (buff_skill.is_behaviour_on && buff_skill != buff_skill_mgr.skill[3])
+        if (buff_skill.is_behaviour_on && buff_skill != buff_skill_mgr.skill[Skill.SOUL_RUSH_SKILL])
         {
             atk = atk + atk * buff_skill.buff_amount / 100;
         }
@@ -413,9 +413,9 @@ public class GameManager : MonoBehaviour
     {
         int mult = (int)st_soulatk_mult.total + DuelBlade_Atk_Stat_Mult();
         soulatk_dmg = atk * mult / 100;
-        if (buff_skill_mgr.skill[3].is_behaviour_on)
+        if (buff_skill_mgr.skill[Skill.SOUL_RUSH_SKILL].is_behaviour_on)
         {
-            soulatk_dmg = soulatk_dmg + soulatk_dmg * buff_skill_mgr.skill[3].buff_amount / 100;
+            soulatk_dmg = soulatk_dmg + soulatk_dmg * buff_skill_mgr.skill[Skill.SOUL_RUSH_SKILL].buff_amount / 100;
         }
         no_buffed_soulatk_dmg = no_buffed_atk * mult / 100 * (100 + arti_slavepower.total) / 100;
 

@@ -177,7 +177,7 @@ public class Perk_SoulCrit : PerkManager
       if (
         perkSuperMgr.IsPerkActive(EPerkType.SoulCrit, 5)
         //Not allow to stack soul rush time
-        && !GameManager.instance.buff_skill_mgr.skill[3].is_skill_on
+        && !GameManager.instance.buff_skill_mgr.skill[Skill.SOUL_RUSH_SKILL].is_skill_on
         )
       {
         return true;
@@ -201,7 +201,7 @@ public class Perk_SoulCrit : PerkManager
 
     GameManager.instance.instant_stat_mgr.Refresh_InstantStat_Icon(EInstantStatType.skill_soul_atk, true, instnat_soulrush_time_cur);
 
-    GameManager.instance.buff_skill_mgr.skill[3].Enable_Behaviour();
+    GameManager.instance.buff_skill_mgr.skill[Skill.SOUL_RUSH_SKILL].Enable_Behaviour();
 
     // A repeat trigger only resets the remaining time; the running loop keeps counting it down.
     if (!isInstantSoulrushActive)
@@ -227,9 +227,9 @@ public class Perk_SoulCrit : PerkManager
       if (instnat_soulrush_time_cur <= 0)
       {
         // The skill is left enabled if the real soul rush is already running on its own.
-        if (!GameManager.instance.buff_skill_mgr.skill[3].is_skill_on)//soul rush not active
+        if (!GameManager.instance.buff_skill_mgr.skill[Skill.SOUL_RUSH_SKILL].is_skill_on)//soul rush not active
         {
-          GameManager.instance.buff_skill_mgr.skill[3].Disable_Behaviour();
+          GameManager.instance.buff_skill_mgr.skill[Skill.SOUL_RUSH_SKILL].Disable_Behaviour();
 
           GameManager.instance.instant_stat_mgr.Refresh_InstantStat_Icon(EInstantStatType.skill_soul_atk, false, 0);
         }

@@ -39,7 +39,7 @@ public class Skill : MonoBehaviour
     // Duel blade perk 3 shortens deal skill 2.
     const int DUEL_BLADE_COOL_SKILL = 2;
     // Buff skill 3 is soul rush (Perk_SoulCrit's instant soul rush shares it).
-    const int SOUL_RUSH_SKILL = 3;
+    public const int SOUL_RUSH_SKILL = 3;
 
     private GameManager gm;
     private IEnumerator cor_run;
