@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Push attack (the gauntlet): Send_Item's "gauntlet" code unlocks it and turns it on; both states
-/// are saved and loaded here.
+/// Push attack (the gauntlet): Send_Item's "gauntlet" code unlocks it, turns it on and saves both
+/// states; they are loaded here.
 /// </summary>
 public class AttackManager : MonoBehaviour
 {
