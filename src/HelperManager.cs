@@ -1037,7 +1037,7 @@ public class HelperManager : MonoBehaviour
         // Button i shows sprite "<path><helper>_<i>", where i runs from 0 to 3.
         for (int i = 0; i < btn_skill.Length; i++)
         {
-            btn_skill[i].image.sprite = Resources.Load<Sprite>(string.Format(skill_icon_path + select_helper_num + "_" + i));
+            btn_skill[i].image.sprite = Resources.Load<Sprite>(skill_icon_path + select_helper_num + "_" + i);
         }
 
         // All four skills start dimmed and locked. Grade 1 unlocks the active and passive skills,

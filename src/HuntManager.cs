@@ -177,7 +177,7 @@ public class HuntManager : MonoBehaviour {
         current_lv = Mathf.Min(current_lv + 1, bounty.Length - 1);
         PlayerPrefs.SetInt(current_lv_savename, current_lv);
 
-        gm.sm.txt_killcount.text = string.Format("{0} / 1", 1);
+        gm.sm.txt_killcount.text = "1 / 1";
         gm.dungeon_mgr.Dungeon_Clear(string.Format("+{0:N0}", reward), Enter_Bounty_Hunt, ticket > 0);
     }
 }

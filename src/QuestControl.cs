@@ -97,11 +97,11 @@ public class QuestControl : MonoBehaviour
         for (int i = 0; i < quest.Length; i++)
         {
             Quest _quest = quest[i];
-            _quest.clear_state_savename = string.Format(quest_clear_state_savename + i, i);
-            _quest.type_savename = string.Format(quest_type_savename + i, i);
-            _quest.goal_savename = string.Format(quest_goal_savename + i, i);
-            _quest.reward_savename = string.Format(reward_type_savename + i, i);
-            _quest.reward_num_savename = string.Format(reward_type_num_savename + i, i);
+            _quest.clear_state_savename = quest_clear_state_savename + i;
+            _quest.type_savename = quest_type_savename + i;
+            _quest.goal_savename = quest_goal_savename + i;
+            _quest.reward_savename = reward_type_savename + i;
+            _quest.reward_num_savename = reward_type_num_savename + i;
         }
 
         // First run only. The initial roll goes through Get_New_Quest, so it spends one refresh

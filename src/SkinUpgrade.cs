@@ -57,7 +57,7 @@ public class SkinUpgrade : MonoBehaviour
 
         if(lv >= max_lv)
         {
-            txt_cost.text = string.Format("MAX LV");
+            txt_cost.text = "MAX LV";
         }
     }
 

@@ -473,7 +473,7 @@ public class SpawnManager : MonoBehaviour
                 Dungeon_Battle_Start(Refresh_rp_dungeon);
                 break;
             case game_type.bounty_hunt:
-                txt_killcount.text = string.Format("{0} / 1", 0);
+                txt_killcount.text = "0 / 1";
                 Refresh_Bounty_Hunt();
                 txt_stage.text = mob.mob_name + " " + gm.lm.nest;
                 StartCoroutine(Cor_Dungeon_Countdown(gm.bhm.Bounty_Timer_Start));
