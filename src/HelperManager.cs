@@ -965,7 +965,7 @@ public class HelperManager : MonoBehaviour
             txt_current_crit_inherit.text = string.Format("{0:N0}%", select_helper.crit_inherit[select_helper.lv]);
             txt_current_soul_inherit.text = string.Format("{0:N0}%", select_helper.soul_inherit[select_helper.lv]);
             // At level 100 there is no next row, so the next column repeats the current values.
-            if (select_helper.lv < 100)
+            if (select_helper.lv < Helper.max_lv)
             {
                 txt_next_crit_inherit.text = string.Format("{0:N0}%", select_helper.crit_inherit[select_helper.lv + 1]);
                 txt_next_soul_inherit.text = string.Format("{0:N0}%", select_helper.soul_inherit[select_helper.lv + 1]);

@@ -162,7 +162,7 @@ public class Perk_Shadow : PerkManager
   /// </summary>
   void CountCritChance()
   {
-    critChance = 0;
+    critChance = CRIT_CHANCE_ORIGIN;
 
     //Apply Perk3 chance
     if (perkSuperMgr.IsPerkActive(EPerkType.Shadow, 3))

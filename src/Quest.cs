@@ -229,7 +229,7 @@ public class Quest : MonoBehaviour
                 }
 
                 gm.info.total_quest_clear++;
-                gm.daily_quest.count[3]++;
+                gm.daily_quest.count[(int)daily_quest.quest_clear]++;
                 gm.Play_SoundEff("Cash");
                 // Marked claimed before Refresh_Alert_State so this slot no longer keeps the alert
                 // on.

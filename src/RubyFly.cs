@@ -46,7 +46,7 @@ public class RubyFly : MonoBehaviour
         gm.info.total_rubyfly++;
         gm.info.info_total_rubyfly.text = string.Format("{0:N0}", gm.info.total_rubyfly);
 
-        gm.daily_quest.count[9]++;
+        gm.daily_quest.count[(int)daily_quest.ruby_fly]++;
 
         Reset();
 

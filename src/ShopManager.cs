@@ -42,7 +42,7 @@ public class ShopManager : MonoBehaviour
         rp_ticket_buy_count_max = 5;
         // On first launch 5 purchases are available.
         if (!PlayerPrefs.HasKey(rp_ticket_buy_count_savename))
-            PlayerPrefs.SetInt(rp_ticket_buy_count_savename, 5);
+            PlayerPrefs.SetInt(rp_ticket_buy_count_savename, rp_ticket_buy_count_max);
         rp_ticket_buy_count = PlayerPrefs.GetInt(rp_ticket_buy_count_savename);
         Refresh_rp_ticket_buy_count();
 
@@ -84,7 +84,7 @@ public class ShopManager : MonoBehaviour
     {
         set
         {
-            _rp_ticket_buy_count = Mathf.Clamp(value, 0, 5);
+            _rp_ticket_buy_count = Mathf.Clamp(value, 0, rp_ticket_buy_count_max);
             Refresh_rp_ticket_buy_count();
         }
         get

@@ -239,7 +239,7 @@ public class SkillManager : MonoBehaviour
             // The same three counters are bumped by AddSkillUseCount; keep both places in step.
             gm.info.total_skill++;
 
-            gm.daily_quest.count[4]++;
+            gm.daily_quest.count[(int)daily_quest.skill]++;
             gm.qc.Add_Use_Skill_Count();
 
 
@@ -253,7 +253,7 @@ public class SkillManager : MonoBehaviour
     /// </summary>
     public void AddSkillUseCount()
     {
-        gm.daily_quest.count[4]++;
+        gm.daily_quest.count[(int)daily_quest.skill]++;
 
         gm.qc.Add_Use_Skill_Count();
 

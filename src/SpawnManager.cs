@@ -1046,10 +1046,10 @@ public class SpawnManager : MonoBehaviour
                     gm.info.total_boss_kill++;
                     gm.info.total_stage++;
 
-                    gm.daily_quest.count[5]++;
+                    gm.daily_quest.count[(int)daily_quest.stage_clear]++;
                     gm.qc.Add_Clear_Stage_Count();
 
-                    gm.daily_quest.count[2]++;
+                    gm.daily_quest.count[(int)daily_quest.boss_kill]++;
                     gm.qc.Add_Boss_Kill_Count();
 
                     // This resets the field count to 1 for the next stage. Inside the spawn loop
@@ -1117,7 +1117,7 @@ public class SpawnManager : MonoBehaviour
                 rift_kill_count++;
                 // The reward is granted once per run at 50 kills. The get_rift_reward flag blocks
                 // repeats and also stops further spawns below.
-                if (rift_kill_count >= 50 && get_rift_reward == false)
+                if (rift_kill_count >= gm.rift_mgr.clear_num && get_rift_reward == false)
                 {
                     gm.dungeon_mgr.CloseExitWindow();
 
@@ -1242,7 +1242,7 @@ public class SpawnManager : MonoBehaviour
 
         // These counters and the death sound apply to every mode, after any mode-specific respawn
         // above.
-        gm.daily_quest.count[1]++;
+        gm.daily_quest.count[(int)daily_quest.mob_kill]++;
 
         gm.qc.Add_Mob_Kill_Count();
 
