@@ -56,14 +56,13 @@ public class Avatar {
 
     public void FitRectransform(RectTransform rect) {
         Vector3 Originpos = rect.transform.position;
-        RectTransform simplee = rect as RectTransform;
-        Vector2 bottomleft = simplee.rect.center + new Vector2(-simplee.rect.width / 2, -simplee.rect.height / 2);
-        Vector2 topright = simplee.rect.center + new Vector2(simplee.rect.width / 2, simplee.rect.height / 2);
+        Vector2 bottomleft = rect.rect.center + new Vector2(-rect.rect.width / 2, -rect.rect.height / 2);
+        Vector2 topright = rect.rect.center + new Vector2(rect.rect.width / 2, rect.rect.height / 2);
         // Needs a parent Canvas with a world camera assigned.
         Camera cameraa = rect.GetComponentInParent<Canvas>().worldCamera;
         Vector2 result = cameraa.ScreenToWorldPoint(bottomleft);
         Vector2 result2 = cameraa.ScreenToWorldPoint(topright);
-        Vector2 result3 = cameraa.ScreenToWorldPoint(simplee.rect.size);
+        Vector2 result3 = cameraa.ScreenToWorldPoint(rect.rect.size);
         Debug.Log(" wordld dddasdadas + " + result3.x + "<" + result3.y);
         float desueYy = (result2.y - result.y);
         float desueYx = (result2.x - result.x);

@@ -497,9 +497,7 @@ public class RandomCostumeStringMaker
             case 1: _body_index = BodyIndex; break;
             case 2: _sword_index = sword_index; break;
         }
-        string str = "" + _head_index + '/' + _body_index + '/' + back_index + '/' + sword_kind + '/' + _sword_index + '/' + sword_size;
-
-        return str;
+        return "" + _head_index + '/' + _body_index + '/' + back_index + '/' + sword_kind + '/' + _sword_index + '/' + sword_size;
     }
 
     public string Create()
@@ -507,7 +505,6 @@ public class RandomCostumeStringMaker
         head_index = Random.Range(0, index_helmet_max);
         body_index = Random.Range(0, index_body_max);
         sword_index = Random.Range(0, index_epic_sword_max);
-        string str = "" + head_index + '/' + body_index + '/' + back_index + '/' + sword_kind + '/' + sword_index + '/' + sword_size;
-        return str;
+        return "" + head_index + '/' + body_index + '/' + back_index + '/' + sword_kind + '/' + sword_index + '/' + sword_size;
     }
 }

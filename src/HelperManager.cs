@@ -1120,14 +1120,14 @@ public class HelperManager : MonoBehaviour
 
         txt_piece.text = string.Format("{0} / {1}", piece, upgrade_cost);
         // For example, 30 pieces against a cost of 60 gives a fill of 0.5.
-        piece_gauge.fillAmount = (float)piece / (float)upgrade_cost;
+        piece_gauge.fillAmount = (float)piece / upgrade_cost;
     }
 
     public void Refresh_Sp_Gauge(Text txt_stage_point, Image stage_point_gauge, ref int stage_point, ref int lvup_cost)
     {
 
         txt_stage_point.text = string.Format("{0} / {1}", stage_point, lvup_cost);
-        stage_point_gauge.fillAmount = (float)stage_point / (float)lvup_cost;
+        stage_point_gauge.fillAmount = (float)stage_point / lvup_cost;
     }
 
     /// <summary>

@@ -200,8 +200,6 @@ public class InfoManager : MonoBehaviour
         gm = GameManager.instance;
 
 
-        string version = Application.version;
-
         // One localized string per row of ld_player_info. Rows 0 to 19 are fixed labels, so at
         // least 20 rows are needed.
         str_item_name = new string[gm.ep.ld_player_info.Count];

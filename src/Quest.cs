@@ -164,7 +164,7 @@ public class Quest : MonoBehaviour
     {
         // Float division, e.g. 3 / 10 gives 0.3. Unity clamps fillAmount to 0..1, so 12 / 10 shows
         // a full gauge. With goal_origin 0 the result is Infinity or NaN, not an exception.
-        img_gauge.fillAmount = (float)goal / (float)goal_origin;
+        img_gauge.fillAmount = (float)goal / goal_origin;
         txt_count.text = string.Format("{0:N0} / {1:N0}", goal, goal_origin);
     }
 

@@ -273,9 +273,7 @@ public class Send_Item : MonoBehaviour
                         // Here the amount is the level itself, and the ticket maximum equals the
                         // level.
                         case "hunterpack":
-                            int value = int.Parse(item_ea[i]);
-
-                            gm.bhm.ticket_lv = value;
+                            gm.bhm.ticket_lv = int.Parse(item_ea[i]);
                             PlayerPrefs.SetInt(gm.bhm.ticket_lv_savename, gm.bhm.ticket_lv);
                             gm.bhm.max_ticket = gm.bhm.ticket_lv;
                             gm.bhm.ticket = gm.bhm.max_ticket;

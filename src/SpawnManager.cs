@@ -128,7 +128,7 @@ public class SpawnManager : MonoBehaviour
             // gives 0.5.
             _rift_kill_count = Mathf.Clamp(value, 0, gm.rift_mgr.clear_num);
             txt_killcount.text = string.Format("{0} / {1}", rift_kill_count, gm.rift_mgr.clear_num);
-            gm.rift_mgr.img_kill_gauge.fillAmount = (float)rift_kill_count / (float)gm.rift_mgr.clear_num;
+            gm.rift_mgr.img_kill_gauge.fillAmount = (float)rift_kill_count / gm.rift_mgr.clear_num;
         }
     }
 
@@ -285,18 +285,15 @@ public class SpawnManager : MonoBehaviour
         }
         set
         {
-            bool start = true;
-            bool false_end = false;
-
             _spawn_loop = value;
 
             // Turning the loop off only persists 0. Turning it on changes the UI and persists 1
             // only in field mode; other modes just hide the call-boss button.
-            if (spawn_loop == false_end)
+            if (!spawn_loop)
             {
                 PlayerPrefs.SetInt("spawn_loop", 0);
             }
-            else if (spawn_loop == start)
+            else if (spawn_loop)
             {
                 switch(gt)
                 {
@@ -582,8 +579,7 @@ public class SpawnManager : MonoBehaviour
         mob.lv = PlayerPrefs.GetInt(currentStage_savename);
         gm.player.encount = false;
 
-        string soul_temp = GameManager.instance.ep.list_zip_data_monster[mob.lv].drop_soul;
-        mob.drop_soul = new BigInteger(soul_temp);
+        mob.drop_soul = new BigInteger(GameManager.instance.ep.list_zip_data_monster[mob.lv].drop_soul);
 
         // A kill count at the cap of 10 means a boss. Stages that are multiples of 10 get the
         // named world boss with 50x soul. Other stages get a world mob as boss with 20x soul.
@@ -682,8 +678,7 @@ public class SpawnManager : MonoBehaviour
         }
         else
         {
-            string temp = GameManager.instance.ep.list_zip_data_monster[mob.lv].hp;
-            mob.hp_origin = new BigInteger(temp);
+            mob.hp_origin = new BigInteger(GameManager.instance.ep.list_zip_data_monster[mob.lv].hp);
             mob.hp = mob.hp_origin;
             mob.txt_boss_time.gameObject.SetActive(false);
 
@@ -740,8 +735,7 @@ public class SpawnManager : MonoBehaviour
             mob.img.transform.localScale = new Vector3(10f, 10f, 1f);
         }
 
-        int temp_random = UnityEngine.Random.Range(0, rift_mob_list.mob.Length);
-        current_mob = rift_mob_list.mob[temp_random];
+        current_mob = rift_mob_list.mob[UnityEngine.Random.Range(0, rift_mob_list.mob.Length)];
         mob_data.Chance_Mob_Data(current_mob, mob.m_ani);
 
         Count_Mob_Hp_Debuff();
@@ -905,27 +899,23 @@ public class SpawnManager : MonoBehaviour
     void Count_Mob_Hp_Debuff()
     {
         debuff_hp = new BigInteger("0");
-        int skill_count = 0;
 
         if (gm.arti_debuff.lv > 0)
         {
             gm.nc.Percent_Counter(mob.hp_origin, 1, gm.arti_debuff.lv);
             debuff_hp = debuff_hp + gm.nc.percent_answer;
-            skill_count += gm.arti_debuff.lv;
         }
 
         if (gm.pm.stat_mob_hp_decrease > 0)
         {
             gm.nc.Percent_Counter(mob.hp_origin, 1, (int)gm.pm.stat_mob_hp_decrease);
             debuff_hp = debuff_hp + gm.nc.percent_answer;
-            skill_count += (int)gm.pm.stat_mob_hp_decrease;
         }
 
         if (gm.perkSuperMgr.IsPerkActive(EPerkType.Global, 2))
         {
             gm.nc.Percent_Counter(mob.hp_origin, 1, gm.perkSuperMgr.GetAmount<int>(EPerkType.Global, 2));
             debuff_hp = debuff_hp + gm.nc.percent_answer;
-            skill_count += gm.perkSuperMgr.GetAmount<int>(EPerkType.Global, 2);
         }
 
         debuff_hp += StatValidater.Instance.GetValidatedIncrement(StatType.Field_Mob_Hp_Decrease, mob.hp_origin);
@@ -935,8 +925,7 @@ public class SpawnManager : MonoBehaviour
 
     void Set_Mob_Info()
     {
-        int temp_world = UnityEngine.Random.Range(0, wml[world].mob.Length);
-        current_mob = wml[world].mob[temp_world];
+        current_mob = wml[world].mob[UnityEngine.Random.Range(0, wml[world].mob.Length)];
         mob_data.Chance_Mob_Data(current_mob, mob.m_ani);
     }
 
