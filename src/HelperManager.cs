@@ -1132,7 +1132,7 @@ public class HelperManager : MonoBehaviour
 
     /// <summary>
     /// Spends the grade-0 piece cost and starts the helper at grade 1, level 1 without any exp
-    /// cost. Stats, inherit and damage are then recomputed in the same order as at load.
+    /// cost. Stats, inherit and damage are then recomputed.
     /// </summary>
     private void Unlock_Helper()
     {

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
 using UnityEngine.Networking;
 using LitJson;
@@ -70,8 +69,7 @@ public class Version_Check : MonoBehaviour
             // Versions compare part by part, so "1.10" ranks above "1.9" and "1.0.1" above "1.0".
             local_ver = new System.Version(Application.version);
 
-            // Only a newer server version blocks play; equal or older leaves the title screen
-            // untouched.
+            // Only a newer server version blocks play; equal or older leaves play untouched.
             if (local_ver < current_ver)
             {
                 // 정상 터치 안되게.
