@@ -37,8 +37,7 @@ namespace UnityEngine
         {
             if (original is Component comp)
             {
-                var map = CloneTree(comp.gameObject, parent);
-                return map[comp];
+                return CloneTree(comp.gameObject, parent)[comp];
             }
             if (original is GameObject go) return CloneTree(go, parent)[go];
             return original.CloneAsset();
@@ -72,7 +71,7 @@ namespace UnityEngine
             {
                 if (c is Transform t)
                 {
-                    var nt = t is RectTransform srt ? dst.tr.ReplaceWithRect() : dst.tr;
+                    var nt = t is RectTransform ? dst.tr.ReplaceWithRect() : dst.tr;
                     if (nt is RectTransform drt) drt.sizeDelta = ((RectTransform)t).sizeDelta;
                     nt.local_pos = t.local_pos; nt.local_euler = t.local_euler; nt.local_scale = t.local_scale;
                     map[t] = nt;

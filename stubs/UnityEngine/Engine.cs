@@ -48,14 +48,14 @@ namespace UnityEngine
                     if (inv.due <= Time.time && invokes.Remove(inv) && !inv.owner.destroyed) Call(inv.owner, inv.method);
                 var snap = behaviours.ToArray();
                 foreach (var mb in snap)
-                    if (Live(mb) && !mb.started) { mb.started = true; Call(mb, H(mb).Start); }
-                foreach (var mb in snap) if (H(mb).Update != null && Live(mb) && mb.started) Call(mb, mb.hooks.Update);
+                    if (Live(mb) && !mb.started) { mb.started = true; Call(mb, HooksOf(mb).Start); }
+                foreach (var mb in snap) if (HooksOf(mb).Update != null && Live(mb) && mb.started) Call(mb, mb.hooks.Update);
                 foreach (var co in coroutines.ToArray())
                     if (!co.done && co.yield_frame != Time.frameCount && Ready(co)) Advance(co);
-                foreach (var mb in snap) if (H(mb).LateUpdate != null && Live(mb) && mb.started) Call(mb, mb.hooks.LateUpdate);
+                foreach (var mb in snap) if (HooksOf(mb).LateUpdate != null && Live(mb) && mb.started) Call(mb, mb.hooks.LateUpdate);
                 GUIInput.BeginPass();
                 foreach (var mb in snap)
-                    if (H(mb).OnGUI != null && Live(mb) && mb.started) { GUIInput.BeginCall(); Call(mb, mb.hooks.OnGUI); }
+                    if (HooksOf(mb).OnGUI != null && Live(mb) && mb.started) { GUIInput.BeginCall(); Call(mb, mb.hooks.OnGUI); }
                 GUIInput.EndPass();
                 FlushDestroys();
             }
@@ -93,7 +93,7 @@ namespace UnityEngine
             GUIInput.Clear();
         }
 
-        /// <summary>The application ends: OnApplicationQuit on every live behaviour, as Unity sends it.</summary>
+        /// <summary>The application ends: OnApplicationQuit on every behaviour not destroyed, as Unity sends it.</summary>
         public static void Quit()
         {
             foreach (var mb in behaviours.ToArray())
@@ -104,7 +104,7 @@ namespace UnityEngine
 
         static bool Live(MonoBehaviour mb) => mb.enabled_state && !mb.destroyed;
 
-        internal static Hooks H(MonoBehaviour mb)
+        internal static Hooks HooksOf(MonoBehaviour mb)
         {
             if (mb.hooks != null) return mb.hooks;
             var t = mb.GetType();
@@ -159,10 +159,10 @@ namespace UnityEngine
         {
             if (mb.destroyed) return;
             bool active = !mb.dying && mb.go.activeInHierarchy;
-            if (active && !mb.awoken && hold == 0) { mb.awoken = true; Call(mb, H(mb).Awake); }
+            if (active && !mb.awoken && hold == 0) { mb.awoken = true; Call(mb, HooksOf(mb).Awake); }
             bool on = !mb.dying && !mb.destroyed && mb.go.activeInHierarchy && mb.enabled && mb.awoken;
-            if (on && !mb.enabled_state && hold == 0) { mb.enabled_state = true; Call(mb, H(mb).OnEnable); }
-            else if (!on && mb.enabled_state) { mb.enabled_state = false; Call(mb, H(mb).OnDisable); }
+            if (on && !mb.enabled_state && hold == 0) { mb.enabled_state = true; Call(mb, HooksOf(mb).OnEnable); }
+            else if (!on && mb.enabled_state) { mb.enabled_state = false; Call(mb, HooksOf(mb).OnDisable); }
             if (!mb.go.activeInHierarchy || mb.dying) foreach (var co in mb.routines.ToArray()) Finish(co);
         }
 
@@ -226,7 +226,7 @@ namespace UnityEngine
             Refresh(go, true);
             foreach (var g in all)
                 foreach (var c in g.comps.ToArray())
-                    if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Call(mb, H(mb).OnDestroy);
+                    if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Call(mb, HooksOf(mb).OnDestroy);
             go.tr.parent_tr?.children.Remove(go.tr);
             foreach (var g in all)
             {
@@ -242,7 +242,7 @@ namespace UnityEngine
             {
                 mb.dying = true;
                 RefreshBehaviour(mb);
-                if (mb.awoken) Call(mb, H(mb).OnDestroy);
+                if (mb.awoken) Call(mb, HooksOf(mb).OnDestroy);
                 invokes.RemoveAll(i => i.owner == mb);
             }
             c.go?.comps.Remove(c);
