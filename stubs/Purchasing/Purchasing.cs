@@ -58,8 +58,6 @@ namespace UnityEngine.Purchasing
         private readonly Product[] products;
         internal ProductCollection(Product[] products) { this.products = products; }
 
-        public Product[] all { get { return products; } }
-
         /// <summary>The product with that id, or null when the store does not know it.</summary>
         public Product WithID(string id) { return products.FirstOrDefault(p => p.definition.id == id); }
     }

@@ -7,7 +7,6 @@ namespace UnityEngine.SocialPlatforms
     public interface IUserProfile
     {
         string userName { get; }
-        string id { get; }
     }
 
     public interface ILocalUser : IUserProfile
@@ -25,7 +24,6 @@ namespace UnityEngine.SocialPlatforms
     internal class LocalUser : ILocalUser
     {
         public string userName { get { return ""; } }
-        public string id { get { return ""; } }
         public bool authenticated { get { return false; } }
     }
 

@@ -28,8 +28,6 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        public int fontSize = 14;
-
         private string m_Text = "";
 
         public string text

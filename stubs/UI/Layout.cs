@@ -1,9 +1,7 @@
-// Stand-in for Unity UI's ContentSizeFitter, GridLayoutGroup and ScrollRect (not the real library): components with no layout work, since nothing is drawn.
+// Stand-in for Unity UI's ContentSizeFitter and GridLayoutGroup (not the real library): components with no layout work, since nothing is drawn.
 namespace UnityEngine.UI
 {
     public class ContentSizeFitter : MonoBehaviour { }
 
     public class GridLayoutGroup : MonoBehaviour { }
-
-    public class ScrollRect : MonoBehaviour { }
 }

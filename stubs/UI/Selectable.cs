@@ -1,4 +1,4 @@
-// Stand-in for Unity UI's Selectable, Button, Toggle and Slider (not the real library): they keep their state and fire their events.
+// Stand-in for Unity UI's Selectable, Button and Toggle (not the real library): they keep their state; a button fires its click event.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -23,7 +23,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>Whether a press reaches this widget: enabled and active in the hierarchy.</summary>
-        protected bool IsPressable()
+        protected bool IsActive()
         {
             return enabled && gameObject.activeInHierarchy;
         }
@@ -38,7 +38,7 @@ namespace UnityEngine.UI
         /// <summary>Stand-in only: a tap on the button.</summary>
         public void Press()
         {
-            if (IsPressable()) onClick.Invoke();
+            if (IsActive()) onClick.Invoke();
         }
     }
 
@@ -51,10 +51,5 @@ namespace UnityEngine.UI
             get { return m_IsOn; }
             set { m_IsOn = value; }
         }
-    }
-
-    public class Slider : Selectable
-    {
-        public float value;
     }
 }

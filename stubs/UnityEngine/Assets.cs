@@ -27,10 +27,9 @@ namespace UnityEngine
         public void Apply() { }
     }
 
-    /// <summary>Animator state script; the stand-in Animator has no state machine, so these are never called.</summary>
+    /// <summary>Animator state script; the stand-in Animator has no state machine, so it is never called.</summary>
     public class StateMachineBehaviour : Object
     {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 }

@@ -1,16 +1,8 @@
-// Stand-in for Unity's inspector/serialization attributes (not the real engine): SerializeField, HideInInspector and RequireComponent.
+// Stand-in for Unity's inspector/serialization attributes (not the real engine): SerializeField and HideInInspector.
 using System;
 
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.All)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public Type m_Type0, m_Type1, m_Type2;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-    }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         /// <summary>World box: centred on the object, one unit scaled by the object's world scale.</summary>
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
@@ -27,7 +26,6 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
-        public void Play(string stateName) { state = stateName; }
         public void Play(int stateNameHash) { state = stateNameHash.ToString(); }
         public void SetTrigger(string name) { parameters[name] = true; }
     }
@@ -39,18 +37,14 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        /// <summary>True from Play() until Stop() or until the clip's length has passed (a blank clip has length 0).</summary>
+        /// <summary>True from Play() until the clip's length has passed (a blank clip has length 0).</summary>
         public bool isPlaying => playing && clip != null && (loop || Time.unscaledTime < started_at + clip.length);
         public void Play() { playing = true; started_at = Time.unscaledTime; }
-        public void Stop() { playing = false; }
     }
 
     public class ParticleSystem : Component
     {
         public int maxParticles { get; set; } = 1000;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Camera : Behaviour

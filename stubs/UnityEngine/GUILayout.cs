@@ -20,17 +20,9 @@ namespace UnityEngine
 
     public class GUIStyle
     {
-        public GUIStyle() { }
-        public GUIStyle(GUIStyle other)
-        {
-            alignment = other.alignment; border = other.border; margin = other.margin; padding = other.padding;
-            fontSize = other.fontSize; stretchHeight = other.stretchHeight; stretchWidth = other.stretchWidth; wordWrap = other.wordWrap;
-            normal = new GUIStyleState { background = other.normal.background, textColor = other.normal.textColor };
-        }
         public TextAnchor alignment { get; set; }
         public RectOffset border { get; set; } = new RectOffset();
         public RectOffset margin { get; set; } = new RectOffset();
-        public RectOffset padding { get; set; } = new RectOffset();
         public int fontSize { get; set; }
         public GUIStyleState normal { get; set; } = new GUIStyleState();
         public bool stretchHeight { get; set; }
@@ -77,13 +69,10 @@ namespace UnityEngine
         public static void BeginVertical(params GUILayoutOption[] options) { }
         public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style) => scrollPosition;
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) => scrollPosition;
         public static void EndScrollView() { }
-        public static bool Button(string text, params GUILayoutOption[] options) => GUIInput.Button(text);
         public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => GUIInput.Button(text);
         public static void Label(string text, params GUILayoutOption[] options) => GUIInput.Label(text);
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => GUIInput.Label(text);
-        public static string TextField(string text, params GUILayoutOption[] options) => GUIInput.TextField(text);
         public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) => GUIInput.TextField(text);
         public static void Space(float pixels) { }
         public static void FlexibleSpace() { }

@@ -10,7 +10,6 @@ namespace UnityEngine
         internal Transform tr;
         internal bool active_self = true, keep, asset;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -46,9 +45,6 @@ namespace UnityEngine
         {
             if (type == typeof(Transform) || (type == typeof(RectTransform) && tr is RectTransform)) return tr;
             if (type == typeof(RectTransform)) return tr.ReplaceWithRect();
-            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (c is MonoBehaviour mb) Engine.RefreshBehaviour(mb);
@@ -78,20 +74,6 @@ namespace UnityEngine
                 if (found != null) return found;
             }
             return default;
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            Collect(list, includeInactive);
-            return list.ToArray();
-        }
-
-        void Collect<T>(List<T> list, bool includeInactive)
-        {
-            if (!includeInactive && !activeInHierarchy) return;
-            foreach (var c in comps) if (c is T t) list.Add(t);
-            foreach (var ch in tr.children) ch.gameObject.Collect(list, includeInactive);
         }
 
         public T GetComponentInParent<T>()

@@ -12,7 +12,6 @@ namespace UnityEngine
         internal bool destroyed, dying;
 
         public virtual string name { get => obj_name; set => obj_name = value; }
-        public int GetInstanceID() => id;
 
         public static void Destroy(Object obj)
         {
@@ -38,7 +37,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null);
 
         internal Object CloneAsset()
         {
