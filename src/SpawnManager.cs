@@ -293,7 +293,7 @@ public class SpawnManager : MonoBehaviour
             {
                 PlayerPrefs.SetInt("spawn_loop", 0);
             }
-            else if (spawn_loop)
+            else
             {
                 switch(gt)
                 {
